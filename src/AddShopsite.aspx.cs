@@ -16,8 +16,6 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
     B_Shopsite bshop = new B_Shopsite();
     B_ShopsiteClass bshclass = new B_ShopsiteClass();
 
-    B_Delivier bll = new B_Delivier();
-    B_PayPlat bPay = new B_PayPlat();
     B_Allianceinfo balli = new B_Allianceinfo();
     B_URLRewriter Ull = new B_URLRewriter();
     B_Group bgroup = new B_Group();

@@ -5,10 +5,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using ZoomLa.Components;
-using ZoomLa.Common;
-using ZoomLa.BLL;
-using ZoomLa.Model;
+using EvreTix.Common;
+using EvreTix.BLL;
+using EvreTix.Model;
 
 
 public partial class manage_Shop_profile_GrifCard_User_Edit : System.Web.UI.Page

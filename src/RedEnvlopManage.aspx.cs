@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using EvreTix.BLL;
 using EvreTix.Model;
 using EvreTix.Common;
-using EvreTix.Components;
 
 public partial class manage_Shop_profile_RedEnvlopManage : System.Web.UI.Page
 {

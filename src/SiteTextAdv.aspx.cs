@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using EvreTix.BLL;
 using EvreTix.Common;
 using EvreTix.Model;
-using EvreTix.Model.Log;
 
 public partial class manage_Shop_profile_SiteTextAdv : System.Web.UI.Page
 {

@@ -1,0 +1,21 @@
+using System.Web;
+using System.Web.Caching;
+using System.Web.Hosting;
+using System.Web.Mail;
+using System.Web.Management;
+using System.Web.Profile;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+public partial class manage_Shop_profile_AccountEdit : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+    protected System.Web.UI.WebControls.TextBox txtP;
+    protected System.Web.UI.WebControls.TextBox txtPName;
+    protected System.Web.UI.WebControls.TextBox txtAccount;
+    protected System.Web.UI.WebControls.TextBox txtCardID;
+    protected System.Web.UI.WebControls.TextBox txtTrName;
+    protected System.Web.UI.WebControls.HiddenField hfval;
+    protected System.Web.UI.WebControls.Button Button1;
+}

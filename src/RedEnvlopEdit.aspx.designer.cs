@@ -1,0 +1,18 @@
+using System.Web;
+using System.Web.Caching;
+using System.Web.Hosting;
+using System.Web.Mail;
+using System.Web.Management;
+using System.Web.Profile;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+public partial class manage_Shop_profile_RedEnvlopEdit : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+    protected System.Web.UI.WebControls.Label lblMoney;
+    protected System.Web.UI.WebControls.TextBox txtRedEnv;
+    protected System.Web.UI.WebControls.TextBox txtFee;
+    protected System.Web.UI.WebControls.TextBox txtRemark;
+}
