@@ -48,7 +48,6 @@ if [ -f "$ROOT/stubs/AffiliateStub/AffiliateStub.csproj" ]; then
     >"$RUN/affiliate.log" 2>&1 & echo $! >"$RUN/affiliate.pid"
 fi
 
-export MONO_IOMAP=all
 http_proxy=http://127.0.0.1:$((PORT + 1)) nohup fastcgi-mono-server4 /applications=/:"$ROOT"/ /socket=tcp:127.0.0.1:$((PORT + 920)) \
   >"$RUN/mono.log" 2>&1 & echo $! >"$RUN/mono.pid"
 
