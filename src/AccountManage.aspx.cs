@@ -72,8 +72,8 @@ public partial class manage_Shop_profile_AccountManage : System.Web.UI.Page
         }
         //赋值和页数
         DataTable dt = new DataTable();
-        string user = (string.IsNullOrEmpty(Request.QueryString["txtUsername"]) ? Request.Form["username"] : Request.QueryString["txtUsername"]);
-        string bank = (string.IsNullOrEmpty(Request.QueryString["txtBank"]) ? Request.Form["bank"] : Request.QueryString["txtBank"]);
+        string user = (string.IsNullOrEmpty(Request.QueryString["username"]) ? Request.Form["username"] : Request.QueryString["username"]);
+        string bank = (string.IsNullOrEmpty(Request.QueryString["bank"]) ? Request.Form["bank"] : Request.QueryString["bank"]);
         M_UserInfo mu = buser.GetUserByName(user);
         if (mu != null)
         {
