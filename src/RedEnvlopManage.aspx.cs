@@ -393,7 +393,7 @@ public partial class manage_Shop_profile_RedEnvlopManage : System.Web.UI.Page
         //查询
         DataTable dt1 = bredenv.GetSeleByCondi(Userid, RedCreateDta, RedEndDta);
         //ViewState  赋值
-        this.ViewState["redenv"] = dt1;
+        this.ViewState["redenv"] = AddDatatable(dt1);
         Bind();
     }
 }
