@@ -189,7 +189,7 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
             // value is passed on as th only when the shop has a target parameter name; otherwise
             // th is sent empty.
             model.LookFor = "~/redir\\.aspx\\?(\\d+)\\?(\\d+)\\?(.*)";
-            model.KeyName = "Shopsite-PromotUnionredir";
+            model.KeyName = "Shopsite-PromotUnionredir" + site.id;
             //添加了商城参数，则为推广联盟的URL
             if (!string.IsNullOrEmpty(site.ToParaname))
             {
@@ -206,13 +206,12 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
             // is the user id.
             model.LookFor = "~/go\\.aspx\\?(\\d+)\\?(.*)\\?(\\d+)";
             model.Sendto = "~/User/PromotUnion/PromoRecord.aspx?sid=$1&uid=$3&th=";
-            model.KeyName = "Shopsite-PromotUniongo";
+            model.KeyName = "Shopsite-PromotUniongo" + site.id;
         }
         model.Addtime = System.DateTime.Now;
         model.NodeID = 0;
         model.UrlGo = 0;
-        // Rules are saved under fixed key names, so every shop save writes the same two keys
-        // rather than per-shop entries.
+        // Rules are saved per shop, under the key name plus the shop id (the keys ShopsiteManage deletes).
         Ull.InsertUpdate(model);
     }
 
