@@ -94,7 +94,7 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
                 string rr = txtUrl.Text.Trim();
                 int a = rr.IndexOf(':');
                 int b = rr.LastIndexOf('.');
-                int length = b - a - 3;
+                int length = Math.Max(b - a - 3, 0);
                 string aStr = rr.Substring(a + 3, length);
                 string[] arr = aStr.Split('.');
                 if (arr != null && arr.Length > 1)
@@ -146,7 +146,7 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
             string rr = txtUrl.Text.Trim();
             int a = rr.IndexOf(':');
             int b = rr.LastIndexOf('.');
-            int length = b - a - 3;
+            int length = Math.Max(b - a - 3, 0);
             string aStr = rr.Substring(a + 3, length);
             string[] arr = aStr.Split('.');
             if (arr != null && arr.Length > 1)
