@@ -44,6 +44,7 @@ public partial class manage_Shop_profile_GrifCard_Shop_Edit : System.Web.UI.Page
                         ddday.SelectedValue = model.Days.ToString();
                         ddshop.SelectedValue = model.ShopId.ToString();
                         txt_logos.Text = model.PicUrl.ToString();
+                        txtRemark.Text = model.remark;
                     }
 
                 }
@@ -88,8 +89,7 @@ public partial class manage_Shop_profile_GrifCard_Shop_Edit : System.Web.UI.Page
     }
 
     /// <summary>
-    /// Builds a complete card from the form, so an update overwrites every field, including the
-    /// remark, which is never loaded into the form when editing.
+    /// Builds a complete card from the form, so an update overwrites every field.
     /// </summary>
     protected void EBtnSubmit_Click(object sender, EventArgs e)
     {

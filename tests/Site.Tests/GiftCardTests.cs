@@ -15,7 +15,7 @@ namespace Site.Tests
         static int Card(string tag, DateTime period, int num = 5)
         {
             return Db.Id("WITH s AS (INSERT INTO shopsite (sname) VALUES ('商城' || @p0) RETURNING id) INSERT INTO giftcard_shop"
-                + " (cardinfo, rebateval, points, num, period, days, shopid) SELECT '卡' || @p0, 30, 40, @p1, @p2, 7, id FROM s RETURNING id", tag, num, period);
+                + " (cardinfo, rebateval, points, num, period, days, shopid, remark) SELECT '卡' || @p0, 30, 40, @p1, @p2, 7, id, '备注' FROM s RETURNING id", tag, num, period);
         }
 
         /// <summary>新会员“会员tag”（返利余额 100，积分 500）的申请，备注“申请”</summary>
@@ -125,7 +125,7 @@ namespace Site.Tests
             Assert.Equal(Db.Scalar("SELECT shopid::text FROM giftcard_shop WHERE id = @p0", card), page.Fields["ddshop"]);
             page = await site.Post(page, "EBtnSubmit", new Dictionary<string, string> { { "txtCardinfo", info }, { "txtNum", "9" } });
             Assert.Contains("alert('修改成功!')", page.Html);
-            Assert.Equal(info + "|9|2030-12-31", Db.Scalar("SELECT concat_ws('|', cardinfo, num, to_char(period, 'YYYY-MM-DD')) FROM giftcard_shop WHERE id = @p0", card));
+            Assert.Equal(info + "|9|2030-12-31|备注", Db.Scalar("SELECT concat_ws('|', cardinfo, num, to_char(period, 'YYYY-MM-DD'), remark) FROM giftcard_shop WHERE id = @p0", card));
         }
 
         [Fact]
