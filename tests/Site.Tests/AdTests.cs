@@ -1,0 +1,196 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Site.Tests
+{
+    public class AdTests
+    {
+        static readonly string RepoRoot = Path.Combine(AppContext.BaseDirectory, "../../../../../");
+
+        static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        /// <summary>
+        /// 列表中含 marker 的那一行里某个 LinkButton 的回发目标
+        /// </summary>
+        static string RowTarget(WebPage list, string marker, string button)
+        {
+            Match row = Regex.Match(list.Html, "<tr[^>]*>(?:(?!</tr>).)*" + Regex.Escape(marker) + "(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
+            Assert.True(row.Success, marker + " not in the list");
+            return "target:" + Regex.Match(row.Value, "id=\"(gvCard_ctl\\d+_" + button + ")\"").Groups[1].Value.Replace('_', '$');
+        }
+
+        /// <summary>
+        /// 按 id 顺序，第 n 行在每页 1 条时位于第 n 页
+        /// </summary>
+        static async Task AssertOnItsPage(WebSite site, string list, string sql, int id, string marker)
+        {
+            int n = Db.Id(sql, id);
+            WebPage page = await site.Get(list + "?txtPage=1&CurrentPage=" + n);
+            Assert.Contains(marker, page.Html);
+            Assert.Contains("<span id=\"Nowpage\">" + n + "</span>", page.Html);
+        }
+
+        [Fact]
+        public async Task TextAdIsAddedListedPagedEditedAndDeleted()
+        {
+            var site = new WebSite();
+            await site.SignIn();
+            string title = Unique("文字");
+            WebPage form = await site.Get("SiteTextAdv.aspx");
+            WebPage saved = await site.Post(form, "EBtnAdZone", new() { { "txtTitle", title }, { "txturl", "http://a.example/" + title }, { "rdtarget", "1" } });
+            Assert.Contains("alert('添加成功!')", saved.Html);
+            int id = Db.Id("SELECT id FROM site_text_adv WHERE title=@p0 AND type=1 AND linktarget=1", title);
+
+            await AssertOnItsPage(site, "SiteTextAdvManage.aspx", "SELECT COUNT(*) FROM site_text_adv WHERE type=1 AND id<=@p0", id, title);
+            WebPage list = await site.Get("SiteTextAdvManage.aspx?txtPage=1000");
+            WebPage edit = await site.Post(list, RowTarget(list, title, "btnUpd"));
+            Assert.Contains("SiteTextAdv.aspx?menu=upd&Id=" + id, edit.Url);
+            Assert.Equal(title, edit.Fields["txtTitle"]);
+            Assert.Equal("1", edit.Fields["rdtarget"]);
+            saved = await site.Post(edit, "EBtnAdZone", new() { { "txtTitle", title + "改" }, { "txturl", "http://b.example/" }, { "rdtarget", "0" } });
+            Assert.Contains("alert('修改成功!')", saved.Html);
+            Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0 AND title=@p1 AND url='http://b.example/' AND linktarget=0", id, title + "改"));
+
+            list = await site.Get("SiteTextAdvManage.aspx?txtPage=1000");
+            WebPage deleted = await site.Post(list, RowTarget(list, title + "改", "btnDel"));
+            Assert.Contains("alert('删除成功!')", deleted.Html);
+            Assert.DoesNotContain(title, deleted.Html);
+            Assert.Equal(0, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0", id));
+        }
+
+        [Fact]
+        public async Task BlogAdIsAddedWithItsShopListedPagedEditedAndDeleted()
+        {
+            var site = new WebSite();
+            await site.SignIn();
+            string shop = Unique("商城"), shop2 = Unique("商城"), title = Unique("博客");
+            int shopId = Db.Id("INSERT INTO shopsite (sname) VALUES (@p0) RETURNING id", shop);
+            int shopId2 = Db.Id("INSERT INTO shopsite (sname) VALUES (@p0) RETURNING id", shop2);
+            WebPage form = await site.Get("SiteBolgAdv.aspx");
+            Assert.Contains(">" + shop + "</option>", form.Html);
+            WebPage saved = await site.Post(form, "EBtnAdZone", new() { { "txtTitle", title }, { "ddlShop", shopId.ToString() }, { "txtrebate", "5%" }, { "txturl", "http://blog.example/1" }, { "content", "推广内容" } });
+            Assert.Contains("alert('添加成功!')", saved.Html);
+            int id = Db.Id("SELECT id FROM site_text_adv WHERE title=@p0 AND type=2 AND shopid=@p1 AND rebate='5%' AND content='推广内容'", title, shopId);
+
+            await AssertOnItsPage(site, "SiteBlogManage.aspx", "SELECT COUNT(*) FROM site_text_adv WHERE type=2 AND id<=@p0", id, title);
+            WebPage list = await site.Get("SiteBlogManage.aspx?txtPage=1000");
+            Assert.Matches("<tr>(?:(?!</tr>).)*" + title + "(?:(?!</tr>).)*" + shop, Regex.Replace(list.Html, "\\s+", " "));
+            WebPage edit = await site.Post(list, RowTarget(list, title, "btnUpd"));
+            Assert.Equal(shopId.ToString(), edit.Fields["ddlShop"]);
+            Assert.Equal("推广内容", edit.Fields["content"]);
+            Assert.Equal("5%", edit.Fields["txtrebate"]);
+            saved = await site.Post(edit, "EBtnAdZone", new() { { "txtTitle", title + "改" }, { "ddlShop", shopId2.ToString() }, { "txtrebate", "8%" }, { "txturl", "http://blog.example/2" }, { "content", "新内容" } });
+            Assert.Contains("alert('修改成功!')", saved.Html);
+            Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0 AND title=@p1 AND shopid=@p2 AND rebate='8%' AND url='http://blog.example/2' AND content='新内容'", id, title + "改", shopId2));
+
+            list = await site.Get("SiteBlogManage.aspx?txtPage=1000");
+            WebPage deleted = await site.Post(list, RowTarget(list, title + "改", "btnDel"));
+            Assert.Contains("alert('删除成功!')", deleted.Html);
+            Assert.Equal(0, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0", id));
+        }
+
+        static Dictionary<string, string> PicFields(string name, string js, string type, string defaults)
+        {
+            return new() { { "TxtZoneName", name }, { "TxtZoneJSName", js }, { "TxtZoneWidth", "468" }, { "TxtZoneHeight", "60" },
+                { "radlZonetype", type }, { "RBLDefaultSetting", defaults }, { "txtName", name }, { "txtpic", "/img/" + name + ".gif" },
+                { "txtWidth", "468" }, { "txtHeight", "60" }, { "txturl", "http://shop.example/" + name }, { "txtUrlTitle", "看看" } };
+        }
+
+        [Fact]
+        public async Task PicAdIsAddedListedPagedEditedAndDeleted()
+        {
+            var site = new WebSite();
+            await site.SignIn();
+            string name = Unique("图片");
+            WebPage form = await site.Get("SitePicAdv.aspx");
+            Assert.Matches("^\\d{6}/ad\\d+\\.js$", form.Fields["TxtZoneJSName"]);
+            WebPage saved = await site.Post(form, "EBtnAdZone", PicFields(name, "test/" + name + ".js", "2", "1"));
+            Assert.Contains("alert('添加成功!')", saved.Html);
+            int id = Db.Id("SELECT id FROM site_pic_adv WHERE zonename=@p0 AND zonetype=2 AND defaultsetting AND zonesetting='15,200,0.015,false,#FFFFFF,1' AND zonewidth=468", name);
+
+            await AssertOnItsPage(site, "sitepicManage.aspx", "SELECT COUNT(*) FROM site_pic_adv WHERE id<=@p0", id, name);
+            WebPage list = await site.Get("sitepicManage.aspx?txtPage=1000");
+            Assert.Matches("<tr>(?:(?!</tr>).)*" + name + "(?:(?!</tr>).)*随屏移动", Regex.Replace(list.Html, "\\s+", " "));
+            WebPage edit = await site.Post(list, RowTarget(list, name, "btnUpd"));
+            Assert.Equal("2", edit.Fields["radlZonetype"]);
+            Assert.Equal("1", edit.Fields["RBLDefaultSetting"]);
+            Assert.Equal("/img/" + name + ".gif", edit.Fields["txtpic"]);
+            saved = await site.Post(edit, "EBtnAdZone", new() { { "radlZonetype", "3" }, { "TxtZoneWidth", "760" }, { "txturl", "http://shop.example/new" } });
+            Assert.Contains("alert('修改成功!')", saved.Html);
+            Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_pic_adv WHERE id=@p0 AND zonetype=3 AND zonewidth=760 AND zonesetting='100,100,false,#FFFFFF,1' AND url='http://shop.example/new'", id));
+
+            list = await site.Get("sitepicManage.aspx?txtPage=1000");
+            WebPage deleted = await site.Post(list, RowTarget(list, name, "btnDel"));
+            Assert.Contains("alert('删除成功!')", deleted.Html);
+            Assert.Equal(0, Db.Id("SELECT COUNT(*) FROM site_pic_adv WHERE id=@p0", id));
+            File.Delete(Path.Combine(RepoRoot, "js/test/" + name + ".js"));
+        }
+
+        [Fact]
+        public async Task PicAdOwnSettingsAreStoredAsTheTypesStringAndShownAgain()
+        {
+            var site = new WebSite();
+            await site.SignIn();
+            string name = Unique("漂浮");
+            var fields = PicFields(name, "test/" + name + ".js", "4", "0");
+            fields["DropFloatType"] = "2"; fields["TxtFloatLeft"] = "30"; fields["TxtFloatTop"] = "40";
+            fields["RadlFloatShowCloseAD"] = "true"; fields["TxtFloatCloseFontColor"] = "#000000"; fields["DropFloatPosition"] = "2";
+            WebPage saved = await site.Post(await site.Get("SitePicAdv.aspx"), "EBtnAdZone", fields);
+            Assert.Contains("alert('添加成功!')", saved.Html);
+            int id = Db.Id("SELECT id FROM site_pic_adv WHERE zonename=@p0 AND NOT defaultsetting AND zonesetting='2,30,40,true,#000000,2'", name);
+
+            WebPage edit = await site.Get("SitePicAdv.aspx?menu=upd&Id=" + id);
+            Assert.Matches("id=\"ZoneTypeSetting5\" style=\"display: ?\"", edit.Html);
+            Assert.Contains("id=\"ZoneTypeSetting2\" style=\"display:none\"", edit.Html);
+            Assert.Equal("0", edit.Fields["RBLDefaultSetting"]);
+            Assert.Equal("2", edit.Fields["DropFloatType"]);
+            Assert.Equal("30", edit.Fields["TxtFloatLeft"]);
+            Assert.Equal("true", edit.Fields["RadlFloatShowCloseAD"]);
+            Assert.Equal("2", edit.Fields["DropFloatPosition"]);
+            Db.Scalar("DELETE FROM site_pic_adv WHERE id=@p0", id);
+            File.Delete(Path.Combine(RepoRoot, "js/test/" + name + ".js"));
+        }
+
+        [Fact]
+        public async Task PicAdSaveWritesTheZoneScriptShowingThePictureAsALink()
+        {
+            var site = new WebSite();
+            await site.SignIn();
+            string name = Unique("脚本"), file = Path.Combine(RepoRoot, "js/test/" + name + ".js");
+            await site.Post(await site.Get("SitePicAdv.aspx"), "EBtnAdZone", PicFields(name, "test/" + name + ".js", "0", "1"));
+            string js = File.ReadAllText(file);
+            Assert.StartsWith("document.write(", js);
+            Assert.Matches("<a href=\"http://shop.example/" + name + "\" target=\"_blank\" title=\"看看\"><img src=\"/img/" + name + ".gif\" width=\"468\" height=\"60\"", js);
+
+            int id = Db.Id("SELECT id FROM site_pic_adv WHERE zonename=@p0", name);
+            WebPage edit = await site.Get("SitePicAdv.aspx?menu=upd&Id=" + id);
+            await site.Post(edit, "EBtnAdZone", new() { { "txturl", "http://shop.example/changed" }, { "txtWidth", "300" }, { "txtHeight", "50" }, { "rdtarget", "1" } });
+            js = File.ReadAllText(file);
+            Assert.Contains("<a href=\"http://shop.example/changed\" target=\"_self\"", js);
+            Assert.Contains("width=\"300\" height=\"50\"", js);
+            Db.Scalar("DELETE FROM site_pic_adv WHERE id=@p0", id);
+            File.Delete(file);
+        }
+
+        [Theory]
+        [InlineData("SiteTextAdv.aspx")]
+        [InlineData("SiteBolgAdv.aspx")]
+        [InlineData("SitePicAdv.aspx")]
+        public async Task EditPageSendsVisitorToSignInAndRefusesAdminWithoutADManage(string page)
+        {
+            WebPage anonymous = await new WebSite().Get(page);
+            Assert.Contains("/stubs/Login.aspx", anonymous.Url);
+
+            string admin = Unique("editor");
+            Db.Scalar("INSERT INTO admin (adminname, password, permissions) VALUES (@p0, md5(@p1), 'ShopManage')", admin, "pw123");
+            var site = new WebSite();
+            await site.SignIn(admin, "pw123");
+            WebPage refused = await site.Get(page);
+            Assert.Contains("没有权限进行此项操作", refused.Html);
+            Assert.DoesNotContain("EBtnAdZone", refused.Html);
+        }
+    }
+}
