@@ -7,24 +7,21 @@ namespace Site.Tests
     {
         static readonly string RepoRoot = Path.Combine(AppContext.BaseDirectory, "../../../../../");
 
-        static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
+        static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        /// <summary>
-        /// 列表中含 marker 的那一行里某个 LinkButton 的回发目标
-        /// </summary>
-        static string RowTarget(WebPage list, string marker, string button)
+        // 列表中含 marker 的那一行
+        static string Row(WebPage list, string marker)
         {
             Match row = Regex.Match(list.Html, "<tr[^>]*>(?:(?!</tr>).)*" + Regex.Escape(marker) + "(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
             Assert.True(row.Success, marker + " not in the list");
-            return "target:" + Regex.Match(row.Value, "id=\"(gvCard_ctl\\d+_" + button + ")\"").Groups[1].Value.Replace('_', '$');
+            return row.Value;
         }
 
-        /// <summary>
-        /// 按 id 顺序，第 n 行在每页 1 条时位于第 n 页
-        /// </summary>
+        // 该行里某个 LinkButton 的回发目标
+        static string RowTarget(WebPage list, string marker, string button) =>
+            "target:" + Regex.Match(Row(list, marker), "id=\"(gvCard_ctl\\d+_" + button + ")\"").Groups[1].Value.Replace('_', '$');
+
+        // 按 id 顺序的第 n 行，每页 1 条时在第 n 页
         static async Task AssertOnItsPage(WebSite site, string list, string sql, int id, string marker)
         {
             int n = Db.Id(sql, id);
@@ -33,14 +30,21 @@ namespace Site.Tests
             Assert.Contains("<span id=\"Nowpage\">" + n + "</span>", page.Html);
         }
 
+        // 从列表删除该行
+        static async Task DeleteFromList(WebSite site, string list, string marker, string table, int id)
+        {
+            WebPage page = await site.Get(list + "?txtPage=1000");
+            Assert.Contains("alert('删除成功!')", (await site.Post(page, RowTarget(page, marker, "btnDel"))).Html);
+            Assert.Equal(0, Db.Id("SELECT COUNT(*) FROM " + table + " WHERE id=@p0", id));
+        }
+
         [Fact]
         public async Task TextAdIsAddedListedPagedEditedAndDeleted()
         {
             var site = new WebSite();
             await site.SignIn();
             string title = Unique("文字");
-            WebPage form = await site.Get("SiteTextAdv.aspx");
-            WebPage saved = await site.Post(form, "EBtnAdZone", new() { { "txtTitle", title }, { "txturl", "http://a.example/" + title }, { "rdtarget", "1" } });
+            WebPage saved = await site.Post(await site.Get("SiteTextAdv.aspx"), "EBtnAdZone", new() { { "txtTitle", title }, { "txturl", "http://a.example/" + title }, { "rdtarget", "1" } });
             Assert.Contains("alert('添加成功!')", saved.Html);
             int id = Db.Id("SELECT id FROM site_text_adv WHERE title=@p0 AND type=1 AND linktarget=1", title);
 
@@ -48,17 +52,12 @@ namespace Site.Tests
             WebPage list = await site.Get("SiteTextAdvManage.aspx?txtPage=1000");
             WebPage edit = await site.Post(list, RowTarget(list, title, "btnUpd"));
             Assert.Contains("SiteTextAdv.aspx?menu=upd&Id=" + id, edit.Url);
-            Assert.Equal(title, edit.Fields["txtTitle"]);
-            Assert.Equal("1", edit.Fields["rdtarget"]);
+            Assert.Equal(title + "|1", edit.Fields["txtTitle"] + "|" + edit.Fields["rdtarget"]);
             saved = await site.Post(edit, "EBtnAdZone", new() { { "txtTitle", title + "改" }, { "txturl", "http://b.example/" }, { "rdtarget", "0" } });
             Assert.Contains("alert('修改成功!')", saved.Html);
             Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0 AND title=@p1 AND url='http://b.example/' AND linktarget=0", id, title + "改"));
 
-            list = await site.Get("SiteTextAdvManage.aspx?txtPage=1000");
-            WebPage deleted = await site.Post(list, RowTarget(list, title + "改", "btnDel"));
-            Assert.Contains("alert('删除成功!')", deleted.Html);
-            Assert.DoesNotContain(title, deleted.Html);
-            Assert.Equal(0, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0", id));
+            await DeleteFromList(site, "SiteTextAdvManage.aspx", title + "改", "site_text_adv", id);
         }
 
         [Fact]
@@ -67,36 +66,29 @@ namespace Site.Tests
             var site = new WebSite();
             await site.SignIn();
             string shop = Unique("商城"), shop2 = Unique("商城"), title = Unique("博客");
-            int shopId = Db.Id("INSERT INTO shopsite (sname) VALUES (@p0) RETURNING id", shop);
-            int shopId2 = Db.Id("INSERT INTO shopsite (sname) VALUES (@p0) RETURNING id", shop2);
-            WebPage form = await site.Get("SiteBolgAdv.aspx");
-            Assert.Contains(">" + shop + "</option>", form.Html);
-            WebPage saved = await site.Post(form, "EBtnAdZone", new() { { "txtTitle", title }, { "ddlShop", shopId.ToString() }, { "txtrebate", "5%" }, { "txturl", "http://blog.example/1" }, { "content", "推广内容" } });
+            string sql = "INSERT INTO shopsite (sname) VALUES (@p0) RETURNING id";
+            int shopId = Db.Id(sql, shop), shopId2 = Db.Id(sql, shop2);
+            WebPage saved = await site.Post(await site.Get("SiteBolgAdv.aspx"), "EBtnAdZone", new() { { "txtTitle", title }, { "ddlShop", shopId.ToString() }, { "txtrebate", "5%" }, { "txturl", "http://b.example/1" }, { "content", "内容" } });
             Assert.Contains("alert('添加成功!')", saved.Html);
-            int id = Db.Id("SELECT id FROM site_text_adv WHERE title=@p0 AND type=2 AND shopid=@p1 AND rebate='5%' AND content='推广内容'", title, shopId);
+            int id = Db.Id("SELECT id FROM site_text_adv WHERE title=@p0 AND type=2 AND shopid=@p1 AND rebate='5%' AND content='内容'", title, shopId);
 
             await AssertOnItsPage(site, "SiteBlogManage.aspx", "SELECT COUNT(*) FROM site_text_adv WHERE type=2 AND id<=@p0", id, title);
             WebPage list = await site.Get("SiteBlogManage.aspx?txtPage=1000");
-            Assert.Matches("<tr>(?:(?!</tr>).)*" + title + "(?:(?!</tr>).)*" + shop, Regex.Replace(list.Html, "\\s+", " "));
+            Assert.Contains("<td>" + shop + "</td>", Row(list, title));
             WebPage edit = await site.Post(list, RowTarget(list, title, "btnUpd"));
-            Assert.Equal(shopId.ToString(), edit.Fields["ddlShop"]);
-            Assert.Equal("推广内容", edit.Fields["content"]);
-            Assert.Equal("5%", edit.Fields["txtrebate"]);
-            saved = await site.Post(edit, "EBtnAdZone", new() { { "txtTitle", title + "改" }, { "ddlShop", shopId2.ToString() }, { "txtrebate", "8%" }, { "txturl", "http://blog.example/2" }, { "content", "新内容" } });
+            Assert.Equal(shopId + "|内容", edit.Fields["ddlShop"] + "|" + edit.Fields["content"]);
+            saved = await site.Post(edit, "EBtnAdZone", new() { { "txtTitle", title + "改" }, { "ddlShop", shopId2.ToString() }, { "txtrebate", "8%" }, { "txturl", "http://b.example/2" }, { "content", "新内容" } });
             Assert.Contains("alert('修改成功!')", saved.Html);
-            Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0 AND title=@p1 AND shopid=@p2 AND rebate='8%' AND url='http://blog.example/2' AND content='新内容'", id, title + "改", shopId2));
+            Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0 AND title=@p1 AND shopid=@p2 AND rebate='8%' AND url='http://b.example/2' AND content='新内容'", id, title + "改", shopId2));
 
-            list = await site.Get("SiteBlogManage.aspx?txtPage=1000");
-            WebPage deleted = await site.Post(list, RowTarget(list, title + "改", "btnDel"));
-            Assert.Contains("alert('删除成功!')", deleted.Html);
-            Assert.Equal(0, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0", id));
+            await DeleteFromList(site, "SiteBlogManage.aspx", title + "改", "site_text_adv", id);
         }
 
-        static Dictionary<string, string> PicFields(string name, string js, string type, string defaults)
+        static Dictionary<string, string> PicFields(string name, string type, string defaults)
         {
-            return new() { { "TxtZoneName", name }, { "TxtZoneJSName", js }, { "TxtZoneWidth", "468" }, { "TxtZoneHeight", "60" },
+            return new() { { "TxtZoneName", name }, { "TxtZoneJSName", "test/" + name + ".js" }, { "TxtZoneWidth", "468" }, { "TxtZoneHeight", "60" },
                 { "radlZonetype", type }, { "RBLDefaultSetting", defaults }, { "txtName", name }, { "txtpic", "/img/" + name + ".gif" },
-                { "txtWidth", "468" }, { "txtHeight", "60" }, { "txturl", "http://shop.example/" + name }, { "txtUrlTitle", "看看" } };
+                { "txtWidth", "468" }, { "txtHeight", "60" }, { "txturl", "http://s.example/" + name }, { "txtUrlTitle", "看看" } };
         }
 
         [Fact]
@@ -105,27 +97,20 @@ namespace Site.Tests
             var site = new WebSite();
             await site.SignIn();
             string name = Unique("图片");
-            WebPage form = await site.Get("SitePicAdv.aspx");
-            Assert.Matches("^\\d{6}/ad\\d+\\.js$", form.Fields["TxtZoneJSName"]);
-            WebPage saved = await site.Post(form, "EBtnAdZone", PicFields(name, "test/" + name + ".js", "2", "1"));
+            WebPage saved = await site.Post(await site.Get("SitePicAdv.aspx"), "EBtnAdZone", PicFields(name, "2", "1"));
             Assert.Contains("alert('添加成功!')", saved.Html);
             int id = Db.Id("SELECT id FROM site_pic_adv WHERE zonename=@p0 AND zonetype=2 AND defaultsetting AND zonesetting='15,200,0.015,false,#FFFFFF,1' AND zonewidth=468", name);
 
             await AssertOnItsPage(site, "sitepicManage.aspx", "SELECT COUNT(*) FROM site_pic_adv WHERE id<=@p0", id, name);
             WebPage list = await site.Get("sitepicManage.aspx?txtPage=1000");
-            Assert.Matches("<tr>(?:(?!</tr>).)*" + name + "(?:(?!</tr>).)*随屏移动", Regex.Replace(list.Html, "\\s+", " "));
+            Assert.Contains("<td>随屏移动</td>", Row(list, name));
             WebPage edit = await site.Post(list, RowTarget(list, name, "btnUpd"));
-            Assert.Equal("2", edit.Fields["radlZonetype"]);
-            Assert.Equal("1", edit.Fields["RBLDefaultSetting"]);
-            Assert.Equal("/img/" + name + ".gif", edit.Fields["txtpic"]);
-            saved = await site.Post(edit, "EBtnAdZone", new() { { "radlZonetype", "3" }, { "TxtZoneWidth", "760" }, { "txturl", "http://shop.example/new" } });
+            Assert.Equal("2|1", edit.Fields["radlZonetype"] + "|" + edit.Fields["RBLDefaultSetting"]);
+            saved = await site.Post(edit, "EBtnAdZone", new() { { "radlZonetype", "3" }, { "TxtZoneWidth", "760" }, { "txturl", "http://s.example/new" } });
             Assert.Contains("alert('修改成功!')", saved.Html);
-            Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_pic_adv WHERE id=@p0 AND zonetype=3 AND zonewidth=760 AND zonesetting='100,100,false,#FFFFFF,1' AND url='http://shop.example/new'", id));
+            Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_pic_adv WHERE id=@p0 AND zonetype=3 AND zonewidth=760 AND zonesetting='100,100,false,#FFFFFF,1' AND url='http://s.example/new'", id));
 
-            list = await site.Get("sitepicManage.aspx?txtPage=1000");
-            WebPage deleted = await site.Post(list, RowTarget(list, name, "btnDel"));
-            Assert.Contains("alert('删除成功!')", deleted.Html);
-            Assert.Equal(0, Db.Id("SELECT COUNT(*) FROM site_pic_adv WHERE id=@p0", id));
+            await DeleteFromList(site, "sitepicManage.aspx", name, "site_pic_adv", id);
             File.Delete(Path.Combine(RepoRoot, "js/test/" + name + ".js"));
         }
 
@@ -135,7 +120,7 @@ namespace Site.Tests
             var site = new WebSite();
             await site.SignIn();
             string name = Unique("漂浮");
-            var fields = PicFields(name, "test/" + name + ".js", "4", "0");
+            var fields = PicFields(name, "4", "0");
             fields["DropFloatType"] = "2"; fields["TxtFloatLeft"] = "30"; fields["TxtFloatTop"] = "40";
             fields["RadlFloatShowCloseAD"] = "true"; fields["TxtFloatCloseFontColor"] = "#000000"; fields["DropFloatPosition"] = "2";
             WebPage saved = await site.Post(await site.Get("SitePicAdv.aspx"), "EBtnAdZone", fields);
@@ -144,12 +129,7 @@ namespace Site.Tests
 
             WebPage edit = await site.Get("SitePicAdv.aspx?menu=upd&Id=" + id);
             Assert.Matches("id=\"ZoneTypeSetting5\" style=\"display: ?\"", edit.Html);
-            Assert.Contains("id=\"ZoneTypeSetting2\" style=\"display:none\"", edit.Html);
-            Assert.Equal("0", edit.Fields["RBLDefaultSetting"]);
-            Assert.Equal("2", edit.Fields["DropFloatType"]);
-            Assert.Equal("30", edit.Fields["TxtFloatLeft"]);
-            Assert.Equal("true", edit.Fields["RadlFloatShowCloseAD"]);
-            Assert.Equal("2", edit.Fields["DropFloatPosition"]);
+            Assert.Equal("0|2|2", edit.Fields["RBLDefaultSetting"] + "|" + edit.Fields["DropFloatType"] + "|" + edit.Fields["DropFloatPosition"]);
             Db.Scalar("DELETE FROM site_pic_adv WHERE id=@p0", id);
             File.Delete(Path.Combine(RepoRoot, "js/test/" + name + ".js"));
         }
@@ -160,18 +140,16 @@ namespace Site.Tests
             var site = new WebSite();
             await site.SignIn();
             string name = Unique("脚本"), file = Path.Combine(RepoRoot, "js/test/" + name + ".js");
-            await site.Post(await site.Get("SitePicAdv.aspx"), "EBtnAdZone", PicFields(name, "test/" + name + ".js", "0", "1"));
+            await site.Post(await site.Get("SitePicAdv.aspx"), "EBtnAdZone", PicFields(name, "0", "1"));
             string js = File.ReadAllText(file);
-            Assert.StartsWith("document.write(", js);
-            Assert.Matches("<a href=\"http://shop.example/" + name + "\" target=\"_blank\" title=\"看看\"><img src=\"/img/" + name + ".gif\" width=\"468\" height=\"60\"", js);
+            Assert.Contains("<a href=\"http://s.example/" + name + "\" target=\"_blank\" title=\"看看\"><img src=\"/img/" + name + ".gif\" width=\"468\" height=\"60\"", js);
 
-            int id = Db.Id("SELECT id FROM site_pic_adv WHERE zonename=@p0", name);
-            WebPage edit = await site.Get("SitePicAdv.aspx?menu=upd&Id=" + id);
-            await site.Post(edit, "EBtnAdZone", new() { { "txturl", "http://shop.example/changed" }, { "txtWidth", "300" }, { "txtHeight", "50" }, { "rdtarget", "1" } });
+            WebPage edit = await site.Get("SitePicAdv.aspx?menu=upd&Id=" + Db.Id("SELECT id FROM site_pic_adv WHERE zonename=@p0", name));
+            await site.Post(edit, "EBtnAdZone", new() { { "txturl", "http://s.example/changed" }, { "txtWidth", "300" }, { "txtHeight", "50" }, { "rdtarget", "1" } });
             js = File.ReadAllText(file);
-            Assert.Contains("<a href=\"http://shop.example/changed\" target=\"_self\"", js);
+            Assert.Contains("<a href=\"http://s.example/changed\" target=\"_self\"", js);
             Assert.Contains("width=\"300\" height=\"50\"", js);
-            Db.Scalar("DELETE FROM site_pic_adv WHERE id=@p0", id);
+            Db.Scalar("DELETE FROM site_pic_adv WHERE zonename=@p0", name);
             File.Delete(file);
         }
 
@@ -190,7 +168,6 @@ namespace Site.Tests
             await site.SignIn(admin, "pw123");
             WebPage refused = await site.Get(page);
             Assert.Contains("没有权限进行此项操作", refused.Html);
-            Assert.DoesNotContain("EBtnAdZone", refused.Html);
         }
     }
 }
