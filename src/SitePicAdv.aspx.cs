@@ -59,6 +59,9 @@ public partial class manage_Shop_profile_SitePicAdv : System.Web.UI.Page
                 radlZonetype.SelectedValue = model.ZoneType.ToString();
                 txtUrlTitle.Text = model.picTitle;
                 txtpic.Text = model.AdvPic;
+                txtWidth.Text = model.PWidth.ToString();
+                txtHeight.Text = model.PHeight.ToString();
+                rdtarget.SelectedValue = model.LinkTarget.ToString();
                 txtName.Text = model.advName;
                 if (model.DefaultSetting == false)
                 {

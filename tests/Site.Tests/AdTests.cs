@@ -145,10 +145,10 @@ namespace Site.Tests
             Assert.Contains("<a href=\"http://s.example/" + name + "\" target=\"_blank\" title=\"看看\"><img src=\"/img/" + name + ".gif\" width=\"468\" height=\"60\"", js);
 
             WebPage edit = await site.Get("SitePicAdv.aspx?menu=upd&Id=" + Db.Id("SELECT id FROM site_pic_adv WHERE zonename=@p0", name));
-            await site.Post(edit, "EBtnAdZone", new() { { "txturl", "http://s.example/changed" }, { "txtWidth", "300" }, { "txtHeight", "50" }, { "rdtarget", "1" } });
+            await site.Post(edit, "EBtnAdZone", new() { { "txturl", "http://s.example/changed" } });
             js = File.ReadAllText(file);
-            Assert.Contains("<a href=\"http://s.example/changed\" target=\"_self\"", js);
-            Assert.Contains("width=\"300\" height=\"50\"", js);
+            Assert.Contains("<a href=\"http://s.example/changed\" target=\"_blank\"", js);
+            Assert.Contains("width=\"468\" height=\"60\"", js);
             Db.Scalar("DELETE FROM site_pic_adv WHERE zonename=@p0", name);
             File.Delete(file);
         }
