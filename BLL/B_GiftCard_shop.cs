@@ -30,22 +30,12 @@ namespace EvreTix.BLL
         /// </summary>
         public int GetInsert(M_GiftCard_shop model)
         {
-            return DataConverter.CLng(SqlHelper.ExecuteScalar("INSERT INTO giftcard_shop (cardinfo, rebateval, points, num, period, days, shopid, picurl, remark) VALUES (@cardinfo, @rebateval, @points, @num, @period, @days, @shopid, @picurl, @remark) RETURNING id",
-                SqlHelper.Param("@cardinfo", model.Cardinfo), SqlHelper.Param("@rebateval", model.rebateVal),
-                SqlHelper.Param("@points", model.Points), SqlHelper.Param("@num", model.Num),
-                SqlHelper.Param("@period", model.Period), SqlHelper.Param("@days", model.Days),
-                SqlHelper.Param("@shopid", model.ShopId), SqlHelper.Param("@picurl", model.PicUrl),
-                SqlHelper.Param("@remark", model.remark)));
+            return DataConverter.CLng(SqlHelper.ExecuteScalar("INSERT INTO giftcard_shop (cardinfo, rebateval, points, num, period, days, shopid, picurl, remark) VALUES (@cardinfo, @rebateval, @points, @num, @period, @days, @shopid, @picurl, @remark) RETURNING id", Params(model)));
         }
 
         public bool GetUpdate(M_GiftCard_shop model)
         {
-            return SqlHelper.ExecuteNonQuery("UPDATE giftcard_shop SET cardinfo = @cardinfo, rebateval = @rebateval, points = @points, num = @num, period = @period, days = @days, shopid = @shopid, picurl = @picurl, remark = @remark WHERE id = @id",
-                SqlHelper.Param("@cardinfo", model.Cardinfo), SqlHelper.Param("@rebateval", model.rebateVal),
-                SqlHelper.Param("@points", model.Points), SqlHelper.Param("@num", model.Num),
-                SqlHelper.Param("@period", model.Period), SqlHelper.Param("@days", model.Days),
-                SqlHelper.Param("@shopid", model.ShopId), SqlHelper.Param("@picurl", model.PicUrl),
-                SqlHelper.Param("@remark", model.remark), SqlHelper.Param("@id", model.id)) > 0;
+            return SqlHelper.ExecuteNonQuery("UPDATE giftcard_shop SET cardinfo = @cardinfo, rebateval = @rebateval, points = @points, num = @num, period = @period, days = @days, shopid = @shopid, picurl = @picurl, remark = @remark WHERE id = @id", Params(model)) > 0;
         }
 
         /// <summary>
@@ -74,6 +64,18 @@ namespace EvreTix.BLL
                 model.remark = dr["remark"] as string ?? "";
             }
             return model;
+        }
+
+        private static Npgsql.NpgsqlParameter[] Params(M_GiftCard_shop model)
+        {
+            return new Npgsql.NpgsqlParameter[]
+            {
+                SqlHelper.Param("@cardinfo", model.Cardinfo), SqlHelper.Param("@rebateval", model.rebateVal),
+                SqlHelper.Param("@points", model.Points), SqlHelper.Param("@num", model.Num),
+                SqlHelper.Param("@period", model.Period), SqlHelper.Param("@days", model.Days),
+                SqlHelper.Param("@shopid", model.ShopId), SqlHelper.Param("@picurl", model.PicUrl),
+                SqlHelper.Param("@remark", model.remark), SqlHelper.Param("@id", model.id)
+            };
         }
     }
 }

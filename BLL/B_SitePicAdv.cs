@@ -63,21 +63,26 @@ namespace EvreTix.BLL
         /// </summary>
         public int GetInsert(M_SitePicAdv model)
         {
-            return DataConverter.CLng(SqlHelper.ExecuteScalar("INSERT INTO site_pic_adv (zonename, zonejsname, zoneintro, zonewidth, zoneheight, url, zonetype, pictitle, advpic, advname, defaultsetting, zonesetting, tiknum, advtype, addtime, pheight, pwidth, linktarget) VALUES (@zonename, @zonejsname, @zoneintro, @zonewidth, @zoneheight, @url, @zonetype, @pictitle, @advpic, @advname, @defaultsetting, @zonesetting, @tiknum, @advtype, @addtime, @pheight, @pwidth, @linktarget) RETURNING id",
-                SqlHelper.Param("@zonename", model.ZoneName), SqlHelper.Param("@zonejsname", model.ZoneJSName),
-                SqlHelper.Param("@zoneintro", model.ZoneIntro), SqlHelper.Param("@zonewidth", model.ZoneWidth),
-                SqlHelper.Param("@zoneheight", model.ZoneHeight), SqlHelper.Param("@url", model.Url),
-                SqlHelper.Param("@zonetype", model.ZoneType), SqlHelper.Param("@pictitle", model.picTitle),
-                SqlHelper.Param("@advpic", model.AdvPic), SqlHelper.Param("@advname", model.advName),
-                SqlHelper.Param("@defaultsetting", model.DefaultSetting), SqlHelper.Param("@zonesetting", model.ZoneSetting),
-                SqlHelper.Param("@tiknum", model.tikNum), SqlHelper.Param("@advtype", model.advType),
-                SqlHelper.Param("@addtime", model.addTime), SqlHelper.Param("@pheight", model.PHeight),
-                SqlHelper.Param("@pwidth", model.PWidth), SqlHelper.Param("@linktarget", model.LinkTarget)));
+            return DataConverter.CLng(SqlHelper.ExecuteScalar("INSERT INTO site_pic_adv (zonename, zonejsname, zoneintro, zonewidth, zoneheight, url, zonetype, pictitle, advpic, advname, defaultsetting, zonesetting, tiknum, advtype, addtime, pheight, pwidth, linktarget) VALUES (@zonename, @zonejsname, @zoneintro, @zonewidth, @zoneheight, @url, @zonetype, @pictitle, @advpic, @advname, @defaultsetting, @zonesetting, @tiknum, @advtype, @addtime, @pheight, @pwidth, @linktarget) RETURNING id", Params(model)));
         }
 
         public bool GetUpdate(M_SitePicAdv model)
         {
-            return SqlHelper.ExecuteNonQuery("UPDATE site_pic_adv SET zonename = @zonename, zonejsname = @zonejsname, zoneintro = @zoneintro, zonewidth = @zonewidth, zoneheight = @zoneheight, url = @url, zonetype = @zonetype, pictitle = @pictitle, advpic = @advpic, advname = @advname, defaultsetting = @defaultsetting, zonesetting = @zonesetting, tiknum = @tiknum, advtype = @advtype, addtime = @addtime, pheight = @pheight, pwidth = @pwidth, linktarget = @linktarget WHERE id = @id",
+            return SqlHelper.ExecuteNonQuery("UPDATE site_pic_adv SET zonename = @zonename, zonejsname = @zonejsname, zoneintro = @zoneintro, zonewidth = @zonewidth, zoneheight = @zoneheight, url = @url, zonetype = @zonetype, pictitle = @pictitle, advpic = @advpic, advname = @advname, defaultsetting = @defaultsetting, zonesetting = @zonesetting, tiknum = @tiknum, advtype = @advtype, addtime = @addtime, pheight = @pheight, pwidth = @pwidth, linktarget = @linktarget WHERE id = @id", Params(model)) > 0;
+        }
+
+        /// <summary>
+        /// 按ID删除广告
+        /// </summary>
+        public bool DeleteByGroupID(int id)
+        {
+            return SqlHelper.ExecuteNonQuery("DELETE FROM site_pic_adv WHERE id = @id", SqlHelper.Param("@id", id)) > 0;
+        }
+
+        private static Npgsql.NpgsqlParameter[] Params(M_SitePicAdv model)
+        {
+            return new Npgsql.NpgsqlParameter[]
+            {
                 SqlHelper.Param("@zonename", model.ZoneName), SqlHelper.Param("@zonejsname", model.ZoneJSName),
                 SqlHelper.Param("@zoneintro", model.ZoneIntro), SqlHelper.Param("@zonewidth", model.ZoneWidth),
                 SqlHelper.Param("@zoneheight", model.ZoneHeight), SqlHelper.Param("@url", model.Url),
@@ -87,15 +92,8 @@ namespace EvreTix.BLL
                 SqlHelper.Param("@tiknum", model.tikNum), SqlHelper.Param("@advtype", model.advType),
                 SqlHelper.Param("@addtime", model.addTime), SqlHelper.Param("@pheight", model.PHeight),
                 SqlHelper.Param("@pwidth", model.PWidth), SqlHelper.Param("@linktarget", model.LinkTarget),
-                SqlHelper.Param("@id", model.Id)) > 0;
-        }
-
-        /// <summary>
-        /// 按ID删除广告
-        /// </summary>
-        public bool DeleteByGroupID(int id)
-        {
-            return SqlHelper.ExecuteNonQuery("DELETE FROM site_pic_adv WHERE id = @id", SqlHelper.Param("@id", id)) > 0;
+                SqlHelper.Param("@id", model.Id)
+            };
         }
     }
 }

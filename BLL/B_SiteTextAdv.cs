@@ -48,21 +48,12 @@ namespace EvreTix.BLL
         /// </summary>
         public int GetInsert(M_SiteTextAdv model)
         {
-            return DataConverter.CLng(SqlHelper.ExecuteScalar("INSERT INTO site_text_adv (title, url, content, shopid, rebate, linktarget, addtime, type) VALUES (@title, @url, @content, @shopid, @rebate, @linktarget, @addtime, @type) RETURNING id",
-                SqlHelper.Param("@title", model.Title), SqlHelper.Param("@url", model.Url),
-                SqlHelper.Param("@content", model.Content), SqlHelper.Param("@shopid", model.ShopId),
-                SqlHelper.Param("@rebate", model.Rebate), SqlHelper.Param("@linktarget", model.LinkTarget),
-                SqlHelper.Param("@addtime", model.AddTime), SqlHelper.Param("@type", model.Type)));
+            return DataConverter.CLng(SqlHelper.ExecuteScalar("INSERT INTO site_text_adv (title, url, content, shopid, rebate, linktarget, addtime, type) VALUES (@title, @url, @content, @shopid, @rebate, @linktarget, @addtime, @type) RETURNING id", Params(model)));
         }
 
         public bool GetUpdate(M_SiteTextAdv model)
         {
-            return SqlHelper.ExecuteNonQuery("UPDATE site_text_adv SET title = @title, url = @url, content = @content, shopid = @shopid, rebate = @rebate, linktarget = @linktarget, addtime = @addtime, type = @type WHERE id = @id",
-                SqlHelper.Param("@title", model.Title), SqlHelper.Param("@url", model.Url),
-                SqlHelper.Param("@content", model.Content), SqlHelper.Param("@shopid", model.ShopId),
-                SqlHelper.Param("@rebate", model.Rebate), SqlHelper.Param("@linktarget", model.LinkTarget),
-                SqlHelper.Param("@addtime", model.AddTime), SqlHelper.Param("@type", model.Type),
-                SqlHelper.Param("@id", model.Id)) > 0;
+            return SqlHelper.ExecuteNonQuery("UPDATE site_text_adv SET title = @title, url = @url, content = @content, shopid = @shopid, rebate = @rebate, linktarget = @linktarget, addtime = @addtime, type = @type WHERE id = @id", Params(model)) > 0;
         }
 
         /// <summary>
@@ -71,6 +62,18 @@ namespace EvreTix.BLL
         public bool DeleteByGroupID(int id)
         {
             return SqlHelper.ExecuteNonQuery("DELETE FROM site_text_adv WHERE id = @id", SqlHelper.Param("@id", id)) > 0;
+        }
+
+        private static Npgsql.NpgsqlParameter[] Params(M_SiteTextAdv model)
+        {
+            return new Npgsql.NpgsqlParameter[]
+            {
+                SqlHelper.Param("@title", model.Title), SqlHelper.Param("@url", model.Url),
+                SqlHelper.Param("@content", model.Content), SqlHelper.Param("@shopid", model.ShopId),
+                SqlHelper.Param("@rebate", model.Rebate), SqlHelper.Param("@linktarget", model.LinkTarget),
+                SqlHelper.Param("@addtime", model.AddTime), SqlHelper.Param("@type", model.Type),
+                SqlHelper.Param("@id", model.Id)
+            };
         }
     }
 }
