@@ -138,7 +138,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
                     //网站ID
                     rebate.Shopsite = shop.id.ToString();
                     rebate.ParentRebate = (rebate.Commision - rebate.ProfileMoney) * shop.PageRebateRate;
-                    rebate.ParentRebate = (rebate.Commision - rebate.ProfileMoney) * shop.PrantPageRebate;
+                    rebate.ParentPRebate = (rebate.Commision - rebate.ProfileMoney) * shop.PrantPageRebate;
                 }
                 else
                 {
@@ -159,7 +159,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
                             if (shop != null && shop.id > 0)
                             {
                                 rebate.ParentRebate = (rebate.Commision - rebate.ProfileMoney) * shop.PageRebateRate;
-                                rebate.ParentRebate = (rebate.Commision - rebate.ProfileMoney) * shop.PrantPageRebate;
+                                rebate.ParentPRebate = (rebate.Commision - rebate.ProfileMoney) * shop.PrantPageRebate;
                                 M_Group mGroup = bgroup.GetByID(baseUser.GroupID);
                                 if (DataConverter.CDouble(shop.RebateRate) > 0 && mGroup != null && mGroup.GroupID == 2)
                                 {
@@ -200,7 +200,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
                         if (shop != null && shop.id > 0)
                         {
                             rebate.ParentRebate = (rebate.Commision - rebate.ProfileMoney) * shop.PageRebateRate;
-                            rebate.ParentRebate = (rebate.Commision - rebate.ProfileMoney) * shop.PrantPageRebate;
+                            rebate.ParentPRebate = (rebate.Commision - rebate.ProfileMoney) * shop.PrantPageRebate;
                             M_Group mGroup = bgroup.GetByID(baseUser.GroupID);
                             if (DataConverter.CDouble(shop.RebateRate) > 0 && mGroup != null && mGroup.GroupID == 2)
                             {
