@@ -2,6 +2,8 @@
 # Builds and starts the module (start.sh), then runs the tests against the running site.
 set -euo pipefail
 ROOT=$(cd "$(dirname "$0")" && pwd)
+# the affiliate networks' stand-in answers from the tests' own data
+export AFFILIATE_DATA="$ROOT/tests/Site.Tests/affiliate-data.txt"
 bash "$ROOT/start.sh"
 set +e
 dotnet test "$ROOT/tests/Site.Tests/Site.Tests.csproj" -nologo 2>&1 | tee /tmp/shopprofile-${SHOP_PORT:-8080}/test.log

@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="manage_Shop_profile_CashBackOrderSearch" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <meta charset="utf-8" />
+    <title>领克特订单查询</title>
+</head>
+<body>
+    <form id="form1" runat="server">
+    <table>
+        <tr><th colspan="2">领克特订单查询</th></tr>
+        <tr><td>用户名：</td><td><asp:TextBox ID="txtName" runat="server" /></td></tr>
+        <tr><td>密码：</td><td><asp:TextBox ID="txtpass" runat="server" TextMode="Password" /></td></tr>
+        <tr><td>推广ID：</td><td><asp:TextBox ID="txtaffiliate_id" runat="server" /></td></tr>
+        <tr><td>交易类型：</td><td><asp:DropDownList ID="type" runat="server">
+            <asp:ListItem Value="">全部</asp:ListItem>
+            <asp:ListItem Value="cps">CPS</asp:ListItem>
+            <asp:ListItem Value="cpa">CPA</asp:ListItem>
+        </asp:DropDownList></td></tr>
+        <tr><td>开始时间：</td><td><asp:TextBox ID="txtAtime" runat="server" />（如 2026-12-01）</td></tr>
+        <tr><td>结束时间：</td><td><asp:TextBox ID="txtEtime" runat="server" />（不超过31天）</td></tr>
+        <tr><td></td><td><asp:Button ID="EBtnSubmit" runat="server" Text="查询" OnClick="EBtnSubmit_Click" /></td></tr>
+    </table>
+    </form>
+</body>
+</html>
