@@ -211,7 +211,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
                             }
                         }
                         model.OrderFbackData = System.DateTime.Now; 
-                        breate.GetInsert(model);
+                        b = breate.GetInsert(model) > 0;
                     }
                 }
             }

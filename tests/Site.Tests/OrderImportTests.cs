@@ -45,18 +45,20 @@ namespace Site.Tests
             string[] pairs = mapping.Split(' ');
             string known = prefix + pairs[pairs.Length - 1].Split(':')[0];
             Db.Scalar("DELETE FROM rebate_order WHERE orderno LIKE @p0", prefix + "%");
-            Db.Scalar("INSERT INTO rebate_order (orderno, orderstate, commision) VALUES (@p0, 0, 1)", known);
 
-            string html = await Search(page, "2030-01-02", "2030-01-04");
-
-            Assert.Contains("alert('查询成功!');location.href='OrderManage.aspx'", html);
-            foreach (string pair in pairs)
+            // the first import inserts every order, the second updates them (one was changed in between)
+            for (int i = 0; i < 2; i++)
             {
-                string orderNo = prefix + pair.Split(':')[0];
-                Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM rebate_order WHERE orderno = @p0", orderNo));
-                Assert.Equal(int.Parse(pair.Split(':')[1]), Order(orderNo, "orderstate"));
+                Assert.Contains("alert('查询成功!');location.href='OrderManage.aspx'", await Search(page, "2030-01-02", "2030-01-04"));
+                foreach (string pair in pairs)
+                {
+                    string orderNo = prefix + pair.Split(':')[0];
+                    Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM rebate_order WHERE orderno = @p0", orderNo));
+                    Assert.Equal(int.Parse(pair.Split(':')[1]), Order(orderNo, "orderstate"));
+                }
+                Assert.Equal(10.0, Order(known, "commision"));
+                Db.Scalar("UPDATE rebate_order SET commision = 1 WHERE orderno = @p0", known);
             }
-            Assert.Equal(10.0, Order(known, "commision"));
         }
 
         [Theory]
