@@ -31,7 +31,7 @@ psql_root() { su postgres -c "psql -qAt $*"; }
   psql_root "-c \"CREATE ROLE shopprofile LOGIN PASSWORD 'shopprofile'\""
 [ "$(psql_root "-c \"SELECT 1 FROM pg_database WHERE datname='$DB'\"")" = 1 ] ||
   psql_root "-c \"CREATE DATABASE $DB OWNER shopprofile ENCODING 'UTF8' TEMPLATE template0\""
-export PGPASSWORD=shopprofile
+export PGPASSWORD=shopprofile PGOPTIONS="-c client_min_messages=warning"
 sed -i "s/Database=[^;]*;/Database=$DB;/" "$ROOT/Web.config"
 psql -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -U shopprofile "$DB" -f "$ROOT/App_Data/schema.sql" >/dev/null
 psql -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -U shopprofile "$DB" -f "$ROOT/stubs/members.sql" >/dev/null
