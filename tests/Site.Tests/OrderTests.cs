@@ -75,6 +75,26 @@ namespace Site.Tests
         }
 
         [Fact]
+        public async Task UpdateOpensTheListedOrderAndSavesItsStateAndShares()
+        {
+            string t = Tag();
+            int shop = Db.Id("INSERT INTO shopsite (sname, url) VALUES (@p0, 'http://shop.test') RETURNING id", "商城" + t);
+            int id = Order("U" + t, "联盟" + t, 0, "4", shop.ToString(), "2023-03-04 05:06", "2023-03-05");
+            var site = new WebSite();
+            WebPage list = await site.Get("OrderManage.aspx?txtPage=1000");
+            string row = Regex.Match(list.Html, "name=\"gvCard\\$(ctl\\d+)\\$hfId\" value=\"" + id + "\"").Groups[1].Value;
+            WebPage page = await site.Post(list, "target:gvCard$" + row + "$btnUpd");
+            Assert.Contains("ProfileUpdate.aspx?menu=update&id=" + id, page.Url);
+            foreach (string text in new[] { "U" + t, "商城" + t, "zhaoliu", "联盟" + t, "2023-03-04 05:06" })
+                Assert.Contains(">" + text + "</span>", page.Html);
+            Assert.Equal("0", page.Fields["ddState"]);
+
+            page = await site.Post(page, "EBtnSubmit", new() { { "ddState", "1" }, { "txtCommision", "10" }, { "txtProfileMoney", "6" }, { "txtParentRebate", "1.5" }, { "txtParentPRebate", "0.5" } });
+            Assert.Contains("alert('修改成功!');location.href='OrderManage.aspx'", page.Html);
+            Assert.Equal("1|10|6|1.5|0.5|U" + t, Db.Scalar("SELECT orderstate || '|' || commision || '|' || profilemoney || '|' || parentrebate || '|' || parentprebate || '|' || orderno FROM rebate_order WHERE id = @p0", id));
+        }
+
+        [Fact]
         public async Task OrderManageSearchesByOrderNoAndDateRangesAndKeepsTheSearchWhilePaging()
         {
             string no = "S" + Tag();
