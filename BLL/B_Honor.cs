@@ -29,6 +29,14 @@ namespace EvreTix.BLL
             return model;
         }
 
+        /// <summary>
+        /// 全部兑现记录，新的在前
+        /// </summary>
+        public DataTable GetSelectAll()
+        {
+            return SqlHelper.ExecuteTable("SELECT id, userid, honormoney, fee, payinfo, state FROM honor ORDER BY id DESC");
+        }
+
         public bool GetUpdate(M_Honor model)
         {
             return SqlHelper.ExecuteNonQuery("UPDATE honor SET userid = @userid, honormoney = @honormoney, fee = @fee, payinfo = @payinfo, state = @state WHERE id = @id",

@@ -15,7 +15,7 @@
         <li><a href="OrderManage.aspx">订单管理</a> | <a href="ProfileManage.aspx">返利订单管理</a></li>
         <li><a href="CashBackOrderSearch.aspx">领克特订单查询</a> | <a href="WeiyiOrderSearch.aspx">唯一订单查询</a> | <a href="YiqifaOrderSearch.aspx">亿起发订单查询</a></li>
         <li><a href="GrifCard_Shop_manage.aspx">商家礼品卡管理</a> | <a href="GrifCard_User_manage.aspx">会员礼品卡管理</a></li>
-        <li><a href="RedEnvlopManage.aspx">红包管理</a> | <a href="RedenvelopeConfi.aspx">红包设置</a></li>
+        <li><a href="RedEnvlopManage.aspx">红包管理</a> | <a href="RedenvelopeConfi.aspx">红包设置</a> | <a href="HonorManage.aspx">兑现管理</a></li>
     </ul>
     </form>
 </body>

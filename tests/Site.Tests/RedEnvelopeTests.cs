@@ -150,6 +150,17 @@ namespace Site.Tests
         }
 
         [Fact]
+        public async Task HonorManageListsAPayoutAndLinksToItsEdit()
+        {
+            int id = Db.Id("INSERT INTO honor (userid, honormoney, fee, payinfo) VALUES (@p0, 321, 3, '兑现说明') RETURNING id", Member(false));
+            var site = new WebSite();
+            WebPage list = await site.Get("HonorManage.aspx");
+            Assert.Matches("<td>" + id + "</td><td>red_\\w+</td><td>321</td><td>3</td><td>兑现说明</td><td>未支付</td>", list.Html);
+            WebPage edit = await site.Get(Regex.Match(list.Html, "href='(HonorEdit.aspx\\?id=" + id + ")'").Groups[1].Value);
+            Assert.Contains(">321</span>", edit.Html);
+        }
+
+        [Fact]
         public async Task ConfigPageOpensAndLinksToTheList()
         {
             WebPage page = await new WebSite().Get("RedenvelopeConfi.aspx");
