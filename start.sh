@@ -64,6 +64,10 @@ http {
   server {
     listen 127.0.0.1:$PORT;
     root $ROOT;
+    # the host site's payment centre: its stand-in (stubs/PayOnline.aspx)
+    location = /PayOnline/PayOnline.aspx {
+      rewrite ^ /stubs/PayOnline.aspx last;
+    }
     location / {
       fastcgi_pass 127.0.0.1:$((PORT + 920));
       include /etc/nginx/fastcgi_params;

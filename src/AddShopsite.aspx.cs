@@ -95,7 +95,7 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
                 int a = rr.IndexOf(':');
                 int b = rr.LastIndexOf('.');
                 int length = Math.Max(b - a - 3, 0);
-                string aStr = rr.Substring(a + 3, length);
+                string aStr = rr.Substring(Math.Min(a + 3, rr.Length), length);
                 string[] arr = aStr.Split('.');
                 if (arr != null && arr.Length > 1)
                 {
@@ -147,7 +147,7 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
             int a = rr.IndexOf(':');
             int b = rr.LastIndexOf('.');
             int length = Math.Max(b - a - 3, 0);
-            string aStr = rr.Substring(a + 3, length);
+            string aStr = rr.Substring(Math.Min(a + 3, rr.Length), length);
             string[] arr = aStr.Split('.');
             if (arr != null && arr.Length > 1)
             {

@@ -1,7 +1,8 @@
 <%--
   Stand-in for the host site's admin sign-in, which is not part of this module.
   It checks a name and password against the admin table (password stored as its MD5)
-  and signs the admin in with the Forms authentication cookie that B_Admin reads.
+  and signs the admin in with the Forms authentication cookie that B_Admin reads, then
+  sends the browser back, or to Web.config's defaultUrl (the module's guide page).
 --%>
 <%@ Page Language="C#" AutoEventWireup="true" %>
 <%@ Import Namespace="System.Data" %>
@@ -13,7 +14,9 @@
             SqlHelper.Param("@name", TxtName.Text.Trim()), SqlHelper.Param("@pass", StringHelper.MD5(TxtPass.Text)));
         if (dt.Rows.Count > 0)
         {
-            FormsAuthentication.RedirectFromLoginPage(dt.Rows[0]["adminname"].ToString(), false);
+            // Mono's RedirectFromLoginPage ignores defaultUrl, so the redirect is made here.
+            FormsAuthentication.SetAuthCookie(dt.Rows[0]["adminname"].ToString(), false);
+            Response.Redirect(Request.QueryString["ReturnUrl"] ?? FormsAuthentication.DefaultUrl);
         }
         else
         {

@@ -159,8 +159,11 @@ namespace Site.Tests
         [InlineData("SitePicAdv.aspx")]
         public async Task EditPageSendsVisitorToSignInAndRefusesAdminWithoutADManage(string page)
         {
-            WebPage anonymous = await new WebSite().Get(page);
+            var site0 = new WebSite();
+            WebPage anonymous = await site0.Get(page);
             Assert.Contains("/stubs/Login.aspx", anonymous.Url);
+            WebPage signedIn = await site0.Post(anonymous, "BtnLogin", new Dictionary<string, string> { { "TxtName", "admin" }, { "TxtPass", "admin888" } });
+            Assert.EndsWith("/src/ProfileGuide.aspx", signedIn.Url);
 
             string admin = Unique("editor");
             Db.Scalar("INSERT INTO admin (adminname, password, permissions) VALUES (@p0, md5(@p1), 'ShopManage')", admin, "pw123");

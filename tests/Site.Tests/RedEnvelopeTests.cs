@@ -92,6 +92,9 @@ namespace Site.Tests
             page = await site.Post(page, Target(page, id, "btnUpdate"));
             int payId = Db.Id("SELECT id FROM payment WHERE userid = @p0 AND payplatid = 7 AND moneypay = 88 AND status = 1", uid);
             Assert.Contains("/PayOnline/PayOnline.aspx?PayID=" + payId + "'", page.Html);
+            WebPage window = await site.Get(WebSite.Host + "/PayOnline/PayOnline.aspx?PayID=" + payId);
+            Assert.Contains(">" + Db.Scalar("SELECT paymentnum FROM payment WHERE id = @p0", payId) + "<", window.Html);
+            Assert.Contains(">88.00<", window.Html);
 
             int bare = Member(false), id2 = Envelope(bare, "66", adminid: 1);
             page = await site.Get(List);

@@ -87,6 +87,8 @@ namespace Site.Tests
             Assert.Contains("alert('请输入完整Url!')", r.Html);
             r = await site.Post(page, "EBtnSubmit", Form("txtName", "新" + t, "txtUrl", $"http://n{t}"));
             Assert.Contains("alert('请输入完整Url!')", r.Html);
+            r = await site.Post(page, "EBtnSubmit", Form("txtName", "新" + t, "txtUrl", ""));
+            Assert.Contains("alert('请输入完整Url!')", r.Html);
             r = await site.Post(page, "EBtnSubmit", Form("txtName", "占" + t, "txtUrl", $"http://www.y{t}.com"));
             Assert.Contains("alert('该商城已经存在,请重新添加!')", r.Html);
             Assert.Equal(1, Db.Id("SELECT count(*) FROM shopsite WHERE sname IN (@p0, @p1)", "新" + t, "占" + t));
