@@ -106,10 +106,12 @@ public partial class manage_Shop_profile_AllianceEdit : System.Web.UI.Page
                     if (this.txtPass.Text.Trim() == "" || this.txtPassword.Text.Trim() != this.txtPass.Text.Trim())
                     {
                         Page.RegisterClientScriptBlock("script", "<script>alert('请正确输入密码!')</script>");
+                        return;
                     }
                     else if (ai.pass != this.txtOldpass.Text.Trim())
                     {
                         Page.RegisterClientScriptBlock("script", "<script>alert('原密码不正确，请重新输入!')</script>");
+                        return;
                     }
                     else
                     {

@@ -55,6 +55,11 @@ public partial class manage_Shop_profile_ShopsiteManage : System.Web.UI.Page
         {
             CurrentPage = (DataConverter.CLng(Request.QueryString["CurrentPage"]));
         }
+        if (ViewState["page"] != null)
+        {
+            CurrentPage = DataConverter.CLng(ViewState["page"]);
+            ViewState.Remove("page");
+        }
 
         if (CurrentPage <= 0)
         {
@@ -84,11 +89,11 @@ public partial class manage_Shop_profile_ShopsiteManage : System.Web.UI.Page
         }
         PagedDataSource objPd = new PagedDataSource();
         objPd.DataSource = mshopL;
-        if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
+        if (DataConverter.CLng(Request.QueryString["txtPage"]) > 0)
         {
             objPd.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
         }
-        if (Request.Form["txtPage"] != null && Request.Form["txtPage"] != "")
+        if (DataConverter.CLng(Request.Form["txtPage"]) > 0)
         {
             objPd.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
         }
@@ -100,6 +105,11 @@ public partial class manage_Shop_profile_ShopsiteManage : System.Web.UI.Page
         {
             objPd.CurrentPageIndex = 0;
             CurrentPage = 1;
+        }
+        else if (CurrentPage > objPd.PageCount)
+        {
+            CurrentPage = objPd.PageCount;
+            objPd.CurrentPageIndex = CurrentPage - 1;
         }
         gvCard.DataSource = objPd;
         gvCard.DataBind();
@@ -194,6 +204,7 @@ public partial class manage_Shop_profile_ShopsiteManage : System.Web.UI.Page
             bool flag = bshop.GetDelete(DataConverter.CLng(e.CommandArgument));
             if (flag)
             {
+                if (ViewState["shops"] != null) ((List<M_Shopsite>)ViewState["shops"]).RemoveAll(m => m.id == DataConverter.CLng(e.CommandArgument));
                 Response.Write("<script>alert('删除成功!')</script>");
                 DelUrl(e.CommandArgument.ToString());
                 Bind();
@@ -254,6 +265,7 @@ public partial class manage_Shop_profile_ShopsiteManage : System.Web.UI.Page
                 }
                 else
                 {
+                    if (ViewState["shops"] != null) ((List<M_Shopsite>)ViewState["shops"]).RemoveAll(m => m.id == id);
                     DelUrl(id.ToString());
                 }
             }

@@ -16,6 +16,12 @@ public partial class manage_Shop_profile_SiteBlogManage : System.Web.UI.Page
     B_SiteTextAdv bsitetest = new B_SiteTextAdv(); 
     protected void Page_Load(object sender, EventArgs e)
     {
+        B_Admin badmin = new B_Admin();
+        badmin.CheckMulitLogin();
+        if (!badmin.ChkPermissions("ADManage"))
+        {
+            function.WriteErrMsg("没有权限进行此项操作");
+        }
         if (!IsPostBack)
         {
             RepNodeBind();
@@ -44,6 +50,11 @@ public partial class manage_Shop_profile_SiteBlogManage : System.Web.UI.Page
         {
             j = DataConverter.CLng(Request.QueryString["CurrentPage"]);
         }
+        if (ViewState["page"] != null)
+        {
+            j = DataConverter.CLng(ViewState["page"]);
+            ViewState.Remove("page");
+        }
         if (j <= 0)
         {
             j = 1;
@@ -54,11 +65,11 @@ public partial class manage_Shop_profile_SiteBlogManage : System.Web.UI.Page
         pds.AllowPaging=true;
         pds.DataSource = dt.DefaultView;
 
-        if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
+        if (DataConverter.CLng(Request.QueryString["txtPage"]) > 0)
         {
             pds.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
         }
-        if (Request.Form["txtPage"] != null && Request.Form["txtPage"] != "")
+        if (DataConverter.CLng(Request.Form["txtPage"]) > 0)
         {
             pds.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
         }
@@ -67,6 +78,10 @@ public partial class manage_Shop_profile_SiteBlogManage : System.Web.UI.Page
         {
             pds.CurrentPageIndex = 0;
             j = 1;
+        }
+        else if (j > pds.PageCount)
+        {
+            j = pds.PageCount;
         }
         pds.CurrentPageIndex = j - 1;
         Allnum.Text = dt.Rows.Count.ToString();

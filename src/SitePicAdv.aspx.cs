@@ -15,14 +15,14 @@ public partial class manage_Shop_profile_SitePicAdv : System.Web.UI.Page
     {
         EvreTix.Common.function.AccessRulo();
         EvreTix.Model.M_SitePicAdv model = new EvreTix.Model.M_SitePicAdv();
+        EvreTix.BLL.B_Admin badmin = new EvreTix.BLL.B_Admin();
+        badmin.CheckMulitLogin();
+        if (!badmin.ChkPermissions("ADManage"))
+        {
+            EvreTix.Common.function.WriteErrMsg("没有权限进行此项操作");
+        }
         if (!this.Page.IsPostBack)
         {
-            EvreTix.BLL.B_Admin badmin = new EvreTix.BLL.B_Admin();
-            badmin.CheckMulitLogin();
-            if (!badmin.ChkPermissions("ADManage"))
-            {
-                EvreTix.Common.function.WriteErrMsg("没有权限进行此项操作");
-            }
             DropFixedPosition.Attributes.Add("onchange", "ChangePositonShow(this)");
             DropFloatPosition.Attributes.Add("onchange", "ChangePositonShow(this)");
             DropMovePosition.Attributes.Add("onchange", "ChangePositonShow(this)");
@@ -164,7 +164,6 @@ public partial class manage_Shop_profile_SitePicAdv : System.Web.UI.Page
                 DropFloatPosition.SelectedValue = tempArr[5];
                 break;
             case 5:
-                break;
             case 6:
                 TxtCoupletLeft.Text = tempArr[0];
                 TxtCoupletTop.Text = tempArr[1];

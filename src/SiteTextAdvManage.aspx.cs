@@ -12,6 +12,12 @@ public partial class manage_Shop_profile_SiteTextAdvManage : System.Web.UI.Page
     B_SiteTextAdv bsitetest = new B_SiteTextAdv();
     protected void Page_Load(object sender, EventArgs e)
     {
+        B_Admin badmin = new B_Admin();
+        badmin.CheckMulitLogin();
+        if (!badmin.ChkPermissions("ADManage"))
+        {
+            function.WriteErrMsg("没有权限进行此项操作");
+        }
         if (!IsPostBack)
         {
             RepNodeBind();
@@ -30,6 +36,11 @@ public partial class manage_Shop_profile_SiteTextAdvManage : System.Web.UI.Page
         {
             pageIndex = DataConverter.CLng(Request.QueryString["CurrentPage"]);
         }
+        if (ViewState["page"] != null)
+        {
+            pageIndex = DataConverter.CLng(ViewState["page"]);
+            ViewState.Remove("page");
+        }
         //分页
         if (pageIndex <= 0)
         {
@@ -40,11 +51,11 @@ public partial class manage_Shop_profile_SiteTextAdvManage : System.Web.UI.Page
         PagedDataSource objpd = new PagedDataSource();
         objpd.AllowPaging = true;
         objpd.DataSource = dt.DefaultView;
-        if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
+        if (DataConverter.CLng(Request.QueryString["txtPage"]) > 0)
         {
             objpd.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
         }
-        if (Request.Form["txtPage"] != null && Request.Form["txtPage"] != "")
+        if (DataConverter.CLng(Request.Form["txtPage"]) > 0)
         {
             objpd.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
         }
@@ -53,6 +64,10 @@ public partial class manage_Shop_profile_SiteTextAdvManage : System.Web.UI.Page
         {
             objpd.CurrentPageIndex = 0;
             pageIndex = 1;
+        }
+        else if (pageIndex > objpd.PageCount)
+        {
+            pageIndex = objpd.PageCount;
         }
         objpd.CurrentPageIndex = pageIndex - 1;
         Allnum.Text = dt.Rows.Count.ToString();//记录总数

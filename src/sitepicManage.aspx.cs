@@ -14,6 +14,12 @@ public partial class manage_Shop_profile_sitepicManage : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        B_Admin badmin = new B_Admin();
+        badmin.CheckMulitLogin();
+        if (!badmin.ChkPermissions("ADManage"))
+        {
+            function.WriteErrMsg("没有权限进行此项操作");
+        }
         if (!IsPostBack)
         {
             RepNodeBind();
@@ -39,6 +45,11 @@ public partial class manage_Shop_profile_sitepicManage : System.Web.UI.Page
             NowPageIndex = DataConverter.CLng(Request.QueryString["CurrentPage"]);
 
         }
+        if (ViewState["page"] != null)
+        {
+            NowPageIndex = DataConverter.CLng(ViewState["page"]);
+            ViewState.Remove("page");
+        }
        int c = NowPageIndex;
 
         // Page numbers here are 1-based; a missing or non-numeric value converts to 0 or less and
@@ -52,13 +63,13 @@ public partial class manage_Shop_profile_sitepicManage : System.Web.UI.Page
         object1.AllowPaging = true;
         object1.DataSource = dt.DefaultView;
         //您每到页需要显示的记录个数 
-        if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
+        if (DataConverter.CLng(Request.QueryString["txtPage"]) > 0)
         {
             object1.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
         }
         // A posted page size is applied after the query-string one, so a size typed into the box
         // wins over the size carried in the paging links.
-        if (Request.Form["txtPage"] != null && Request.Form["txtPage"] != "")
+        if (DataConverter.CLng(Request.Form["txtPage"]) > 0)
         {
             object1.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
 
@@ -72,6 +83,10 @@ public partial class manage_Shop_profile_sitepicManage : System.Web.UI.Page
             {
                 object1.CurrentPageIndex = 0;
                 c = 1;
+            }
+            else if (c > object1.PageCount)
+            {
+                c = object1.PageCount;
             }
 
         }

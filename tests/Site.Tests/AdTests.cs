@@ -30,11 +30,14 @@ namespace Site.Tests
             Assert.Contains("<span id=\"Nowpage\">" + n + "</span>", page.Html);
         }
 
-        // 从列表删除该行
-        static async Task DeleteFromList(WebSite site, string list, string marker, string table, int id)
+        // 每页 1 条时从该行所在的最后一页删除，之后显示新的最后一页
+        static async Task DeleteFromList(WebSite site, string list, string sql, string marker, string table, int id)
         {
-            WebPage page = await site.Get(list + "?txtPage=1000");
-            Assert.Contains("alert('删除成功!')", (await site.Post(page, RowTarget(page, marker, "btnDel"))).Html);
+            int n = Db.Id(sql, id);
+            WebPage page = await site.Get(list + "?txtPage=1&CurrentPage=" + n);
+            WebPage deleted = await site.Post(page, RowTarget(page, marker, "btnDel"));
+            Assert.Contains("alert('删除成功!')", deleted.Html);
+            Assert.Contains("<span id=\"Nowpage\">" + (n - 1) + "</span>", deleted.Html);
             Assert.Equal(0, Db.Id("SELECT COUNT(*) FROM " + table + " WHERE id=@p0", id));
         }
 
@@ -43,12 +46,13 @@ namespace Site.Tests
         {
             var site = new WebSite();
             await site.SignIn();
-            string title = Unique("文字");
+            string title = Unique("文字"), sql = "SELECT COUNT(*) FROM site_text_adv WHERE type=1 AND id<=@p0";
+            Db.Scalar("INSERT INTO site_text_adv (title, type) VALUES ('占位', 1)");
             WebPage saved = await site.Post(await site.Get("SiteTextAdv.aspx"), "EBtnAdZone", new() { { "txtTitle", title }, { "txturl", "http://a.example/" + title }, { "rdtarget", "1" } });
             Assert.Contains("alert('添加成功!')", saved.Html);
             int id = Db.Id("SELECT id FROM site_text_adv WHERE title=@p0 AND type=1 AND linktarget=1", title);
 
-            await AssertOnItsPage(site, "SiteTextAdvManage.aspx", "SELECT COUNT(*) FROM site_text_adv WHERE type=1 AND id<=@p0", id, title);
+            await AssertOnItsPage(site, "SiteTextAdvManage.aspx", sql, id, title);
             WebPage list = await site.Get("SiteTextAdvManage.aspx?txtPage=1000");
             WebPage edit = await site.Post(list, RowTarget(list, title, "btnUpd"));
             Assert.Contains("SiteTextAdv.aspx?menu=upd&Id=" + id, edit.Url);
@@ -57,7 +61,7 @@ namespace Site.Tests
             Assert.Contains("alert('修改成功!')", saved.Html);
             Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0 AND title=@p1 AND url='http://b.example/' AND linktarget=0", id, title + "改"));
 
-            await DeleteFromList(site, "SiteTextAdvManage.aspx", title + "改", "site_text_adv", id);
+            await DeleteFromList(site, "SiteTextAdvManage.aspx", sql, title + "改", "site_text_adv", id);
         }
 
         [Fact]
@@ -65,14 +69,15 @@ namespace Site.Tests
         {
             var site = new WebSite();
             await site.SignIn();
-            string shop = Unique("商城"), shop2 = Unique("商城"), title = Unique("博客");
+            string shop = Unique("商城"), shop2 = Unique("商城"), title = Unique("博客"), position = "SELECT COUNT(*) FROM site_text_adv WHERE type=2 AND id<=@p0";
+            Db.Scalar("INSERT INTO site_text_adv (title, type) VALUES ('占位', 2)");
             string sql = "INSERT INTO shopsite (sname) VALUES (@p0) RETURNING id";
             int shopId = Db.Id(sql, shop), shopId2 = Db.Id(sql, shop2);
             WebPage saved = await site.Post(await site.Get("SiteBolgAdv.aspx"), "EBtnAdZone", new() { { "txtTitle", title }, { "ddlShop", shopId.ToString() }, { "txtrebate", "5%" }, { "txturl", "http://b.example/1" }, { "content", "内容" } });
             Assert.Contains("alert('添加成功!')", saved.Html);
             int id = Db.Id("SELECT id FROM site_text_adv WHERE title=@p0 AND type=2 AND shopid=@p1 AND rebate='5%' AND content='内容'", title, shopId);
 
-            await AssertOnItsPage(site, "SiteBlogManage.aspx", "SELECT COUNT(*) FROM site_text_adv WHERE type=2 AND id<=@p0", id, title);
+            await AssertOnItsPage(site, "SiteBlogManage.aspx", position, id, title);
             WebPage list = await site.Get("SiteBlogManage.aspx?txtPage=1000");
             Assert.Contains("<td>" + shop + "</td>", Row(list, title));
             WebPage edit = await site.Post(list, RowTarget(list, title, "btnUpd"));
@@ -81,7 +86,7 @@ namespace Site.Tests
             Assert.Contains("alert('修改成功!')", saved.Html);
             Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_text_adv WHERE id=@p0 AND title=@p1 AND shopid=@p2 AND rebate='8%' AND url='http://b.example/2' AND content='新内容'", id, title + "改", shopId2));
 
-            await DeleteFromList(site, "SiteBlogManage.aspx", title + "改", "site_text_adv", id);
+            await DeleteFromList(site, "SiteBlogManage.aspx", position, title + "改", "site_text_adv", id);
         }
 
         static Dictionary<string, string> PicFields(string name, string type, string defaults)
@@ -96,12 +101,16 @@ namespace Site.Tests
         {
             var site = new WebSite();
             await site.SignIn();
-            string name = Unique("图片");
+            string name = Unique("图片"), sql = "SELECT COUNT(*) FROM site_pic_adv WHERE id<=@p0";
+            Db.Scalar("INSERT INTO site_pic_adv (zonename) VALUES ('占位'), ('占位')");
             WebPage saved = await site.Post(await site.Get("SitePicAdv.aspx"), "EBtnAdZone", PicFields(name, "2", "1"));
             Assert.Contains("alert('添加成功!')", saved.Html);
             int id = Db.Id("SELECT id FROM site_pic_adv WHERE zonename=@p0 AND zonetype=2 AND defaultsetting AND zonesetting='15,200,0.015,false,#FFFFFF,1' AND zonewidth=468", name);
 
-            await AssertOnItsPage(site, "sitepicManage.aspx", "SELECT COUNT(*) FROM site_pic_adv WHERE id<=@p0", id, name);
+            await AssertOnItsPage(site, "sitepicManage.aspx", sql, id, name);
+            Assert.Contains("btnDel", (await site.Get("sitepicManage.aspx?txtPage=0")).Html);
+            WebPage resized = await site.Post(await site.Get("sitepicManage.aspx?txtPage=1&CurrentPage=2"), "target:txtPage", new() { { "txtPage", "2" } });
+            Assert.Contains("<span id=\"Nowpage\">1</span>", resized.Html);
             WebPage list = await site.Get("sitepicManage.aspx?txtPage=1000");
             Assert.Contains("<td>随屏移动</td>", Row(list, name));
             WebPage edit = await site.Post(list, RowTarget(list, name, "btnUpd"));
@@ -110,7 +119,8 @@ namespace Site.Tests
             Assert.Contains("alert('修改成功!')", saved.Html);
             Assert.Equal(1, Db.Id("SELECT COUNT(*) FROM site_pic_adv WHERE id=@p0 AND zonetype=3 AND zonewidth=760 AND zonesetting='100,100,false,#FFFFFF,1' AND url='http://s.example/new'", id));
 
-            await DeleteFromList(site, "sitepicManage.aspx", name, "site_pic_adv", id);
+            await DeleteFromList(site, "sitepicManage.aspx", sql, name, "site_pic_adv", id);
+            Db.Scalar("DELETE FROM site_pic_adv WHERE zonename='占位'");
             File.Delete(Path.Combine(RepoRoot, "js/test/" + name + ".js"));
         }
 
@@ -130,6 +140,9 @@ namespace Site.Tests
             WebPage edit = await site.Get("SitePicAdv.aspx?menu=upd&Id=" + id);
             Assert.Matches("id=\"ZoneTypeSetting5\" style=\"display: ?\"", edit.Html);
             Assert.Equal("0|2|2", edit.Fields["RBLDefaultSetting"] + "|" + edit.Fields["DropFloatType"] + "|" + edit.Fields["DropFloatPosition"]);
+            await site.Post(edit, "EBtnAdZone", new() { { "radlZonetype", "5" }, { "TxtCoupletLeft", "30" } });
+            edit = await site.Get("SitePicAdv.aspx?menu=upd&Id=" + id);
+            Assert.Equal("30", edit.Fields["TxtCoupletLeft"]);
             Db.Scalar("DELETE FROM site_pic_adv WHERE id=@p0", id);
             File.Delete(Path.Combine(RepoRoot, "js/test/" + name + ".js"));
         }
@@ -157,7 +170,10 @@ namespace Site.Tests
         [InlineData("SiteTextAdv.aspx")]
         [InlineData("SiteBolgAdv.aspx")]
         [InlineData("SitePicAdv.aspx")]
-        public async Task EditPageSendsVisitorToSignInAndRefusesAdminWithoutADManage(string page)
+        [InlineData("SiteTextAdvManage.aspx")]
+        [InlineData("SiteBlogManage.aspx")]
+        [InlineData("sitepicManage.aspx")]
+        public async Task AdPageSendsVisitorToSignInAndRefusesAdminWithoutADManage(string page)
         {
             var site0 = new WebSite();
             WebPage anonymous = await site0.Get(page);
@@ -171,6 +187,7 @@ namespace Site.Tests
             await site.SignIn(admin, "pw123");
             WebPage refused = await site.Get(page);
             Assert.Contains("没有权限进行此项操作", refused.Html);
+            Assert.Contains("没有权限进行此项操作", (await site.Post(await site0.Get(page), "EBtnAdZone")).Html);
         }
     }
 }

@@ -121,12 +121,14 @@ namespace Site.Tests
             WebPage r = await site.Post(list, "target:" + Row(list, a) + "btnDel");
             Assert.Contains("alert('删除成功!')", r.Html);
             Assert.Equal(0, Db.Id("SELECT count(*) FROM shopsite WHERE id = @p0", a) + Rules(a));
+            Assert.Equal("", Row(r, a));
 
             list = await site.Post(await site.Get("ShopsiteManage.aspx"), "btnSea", Form("txtName", "删" + t));
             WebPage all = await site.Post(list, "target:CheckSelectAll", Form("CheckSelectAll", "on"));
             r = await site.Post(all, "BtnDelete");
             Assert.Contains("alert('删除成功!')", r.Html);
             Assert.Equal(0, Db.Id("SELECT count(*) FROM shopsite WHERE sname LIKE @p0", "删" + t + "%"));
+            Assert.Equal("", Row(r, b) + Row(r, c));
             Assert.Equal(0, Rules(b) + Rules(c));
         }
 
