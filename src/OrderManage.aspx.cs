@@ -35,6 +35,11 @@ public partial class manage_Shop_profile_OrderManage : System.Web.UI.Page
         {
             CurrentPage = (DataConverter.CLng(Request.QueryString["CurrentPage"]));
         }
+        if (ViewState["page"] != null)
+        {
+            CurrentPage = DataConverter.CLng(ViewState["page"]);
+            ViewState.Remove("page");
+        }
 
         if (CurrentPage <= 0)
         {
@@ -56,13 +61,13 @@ public partial class manage_Shop_profile_OrderManage : System.Web.UI.Page
         PagedDataSource objPd = new PagedDataSource();
         objPd.DataSource = rebates;
         objPd.AllowPaging = true;
-        if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
+        if (DataConverter.CLng(Request.QueryString["txtPage"]) > 0)
         {
-            objPd.PageSize = Convert.ToInt32(Request.QueryString["txtPage"]);
+            objPd.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
         }
-        if (Request.Form["txtPage"] != null && Request.Form["txtPage"] != "")
+        if (DataConverter.CLng(Request.Form["txtPage"]) > 0)
         {
-            objPd.PageSize = Convert.ToInt32(Request.Form["txtPage"]);
+            objPd.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
         }
 
         objPd.CurrentPageIndex = CurrentPage - 1;
@@ -71,6 +76,11 @@ public partial class manage_Shop_profile_OrderManage : System.Web.UI.Page
         {
             objPd.CurrentPageIndex = 0;
             CurrentPage = 1;
+        }
+        else if (CurrentPage > objPd.PageCount)
+        {
+            objPd.CurrentPageIndex = objPd.PageCount - 1;
+            CurrentPage = objPd.PageCount;
         }
         gvCard.DataSource = objPd;
         gvCard.DataBind();
@@ -152,6 +162,7 @@ public partial class manage_Shop_profile_OrderManage : System.Web.UI.Page
             bool flag = breb.GetDelete(DataConverter.CLng(e.CommandArgument));
             if (flag)
             {
+                if (this.ViewState["orders"] != null) ((List<M_RebateOrder>)this.ViewState["orders"]).RemoveAll(m => m.Id == DataConverter.CLng(e.CommandArgument));
                 Response.Write("<script>alert('删除成功!')</script>");
                 Bind(null);
             }

@@ -39,6 +39,11 @@ public partial class manage_Shop_profile_ProfileManage : System.Web.UI.Page
         {
             NowCurPage = (DataConverter.CLng(Request.QueryString["CurrentPage"]));
         }         //判断是否等于空     
+        if (ViewState["page"] != null)
+        {
+            NowCurPage = DataConverter.CLng(ViewState["page"]);
+            ViewState.Remove("page");
+        }
         int_NowCurrpage = NowCurPage;
         if (int_NowCurrpage <= 0)
         {
@@ -59,19 +64,24 @@ public partial class manage_Shop_profile_ProfileManage : System.Web.UI.Page
         PagedDataSource objpds = new PagedDataSource();//创建对象
         objpds.DataSource = rebates;
         objpds.AllowPaging = true;
-        if ((Request.QueryString["txtPage"] != null) && (Request.QueryString["txtPage"] != ""))
+        if (DataConverter.CLng(Request.QueryString["txtPage"]) > 0)
         {
-            objpds.PageSize = Convert.ToInt32(Request.QueryString["txtPage"]);
+            objpds.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
         }
-        if ((Request.Form["txtPage"] != null) && (Request.Form["txtPage"] != ""))
+        if (DataConverter.CLng(Request.Form["txtPage"]) > 0)
         {
-            objpds.PageSize = Convert.ToInt32(Request.Form["txtPage"]);
+            objpds.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
         }
         objpds.CurrentPageIndex = int_NowCurrpage - 1;
         if (rebates != null && objpds.PageSize >= rebates.Count)
         {
             objpds.CurrentPageIndex = 0;
             int_NowCurrpage = 1;
+        }
+        else if (int_NowCurrpage > objpds.PageCount)
+        {
+            objpds.CurrentPageIndex = objpds.PageCount - 1;
+            int_NowCurrpage = objpds.PageCount;
         }
         gvCard.DataSource = objpds;         //绑定数据源     
         gvCard.DataBind();//绑定数据         //获取总数     
@@ -192,6 +202,7 @@ public partial class manage_Shop_profile_ProfileManage : System.Web.UI.Page
            bool b= breb.GetDelete(DataConverter.CLng(e.CommandArgument));
            if (b)
            {
+               if (ViewState["orders"] != null) ((List<M_RebateOrder>)ViewState["orders"]).RemoveAll(m => m.Id == DataConverter.CLng(e.CommandArgument));
                Response.Write("<script>alert('删除成功!')</script>");
                Bind(null);
                

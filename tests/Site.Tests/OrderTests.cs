@@ -50,6 +50,9 @@ namespace Site.Tests
             Assert.Contains("id=\"Nowpage\">2<", second.Html);
             Assert.Contains("id=\"PageSize\">" + all + "<", second.Html);
             Assert.Single(Regex.Matches(second.Html, "\\$hfId\""));
+            // a page past the last shows the last; a typed non-numeric page size keeps the default
+            Assert.Contains("id=\"Nowpage\">" + all + "<", (await site.Get(page + "?CurrentPage=" + (all + 1) + "&txtPage=1")).Html);
+            Assert.Equal("10", (await site.Post(await site.Get(page), "target:txtPage", new() { { "txtPage", "abc" } })).Fields["txtPage"]);
         }
 
         [Theory]
@@ -72,6 +75,14 @@ namespace Site.Tests
             Db.Scalar("DELETE FROM rebate_order WHERE id = @p0", gone);
             WebPage failed = await site.Post(list, Target(gone));
             Assert.Contains("alert('删除失败!')", failed.Html);
+
+            // deleted from a search result, the order leaves the kept result too
+            int found = Order("D" + t, "", 0, "2", "", "2023-01-01", "2023-01-02");
+            Order("D" + t, "", 0, "2", "", "2023-01-01", "2023-01-02");
+            list = await site.Post(list, "btnName", new() { { "txtOrderno", "D" + t } });
+            list = await site.Post(list, Target(found));
+            Assert.Equal("1", Allnum(list));
+            Assert.Equal("1", Allnum(await site.Post(list, "target:DropDownList1")));
         }
 
         [Fact]
