@@ -40,7 +40,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
             this.Page.RegisterClientScriptBlock("script", "<script>alert('订单周期不能超过31天')</script>");
             return;
         }
-        urlpath = "http://www.linktech.cn/AC/trans_list.htm?account_id=" + account_id + "&sign=" + psw
+        urlpath = "http://www.linktech.cn/AC/trans_list.htm?account_id=" + HttpUtility.UrlEncode(account_id) + "&sign=" + psw
             + "&syyyymmdd=" + syyyymmdd + "&eyyyymmdd=" + eyyyymmdd + "&type=" + type + "&affiliate_id=" + affiliate_id
             + "&output_type=xml";
         ReadXml(urlpath);
@@ -164,6 +164,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
                                 if (DataConverter.CDouble(shop.RebateRate) > 0 && mGroup != null && mGroup.GroupID == 2)
                                 {
                                     rebate.ProfileMoney = DataConverter.CDouble(rebate.Commision) * DataConverter.CDouble(shop.RebateRate);
+                                    buser.UpdateRebatesBalance(baseUser.UserID, baseUser.RebatesBalance + rebate.ProfileMoney);
                                 }
                             }
                             //返现网站可以分佣
@@ -205,6 +206,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
                             if (DataConverter.CDouble(shop.RebateRate) > 0 && mGroup != null && mGroup.GroupID == 2)
                             {
                                 rebate.ProfileMoney = DataConverter.CDouble(rebate.Commision) * DataConverter.CDouble(shop.RebateRate);
+                                buser.UpdateRebatesBalance(baseUser.UserID, baseUser.RebatesBalance + rebate.ProfileMoney);
                             }
 
                         }

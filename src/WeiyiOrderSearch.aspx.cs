@@ -40,7 +40,7 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
             this.Page.RegisterClientScriptBlock("script", "<script>alert('订单周期不能超过31天')</script>");
             return;
         }
-        url = "http://track.weiyi.com/dataget.aspx?memberid=" + username + "&pwd=" + userpassword + "&starttime=" + atime + "&endtime=" + etime + "&datatype=cps&dataformat=xml&unit=1";
+        url = "http://track.weiyi.com/dataget.aspx?memberid=" + HttpUtility.UrlEncode(username) + "&pwd=" + HttpUtility.UrlEncode(userpassword) + "&starttime=" + atime + "&endtime=" + etime + "&datatype=cps&dataformat=xml&unit=1";
 
         ReadXml(url);
     }
@@ -147,6 +147,7 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
                                         if (DataConverter.CDouble(mshop.RebateRate) > 0 && mgroup != null && mgroup.GroupID == 2)
                                         {
                                             mrebate.ProfileMoney = DataConverter.CDouble(mrebate.Commision) * DataConverter.CDouble(mshop.RebateRate);
+                                            buser.UpdateRebatesBalance(muser.UserID, muser.RebatesBalance + mrebate.ProfileMoney);//佣金账户更新
                                         }
                                     }
 
@@ -190,6 +191,7 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
                                         if (DataConverter.CDouble(mshop.RebateRate) > 0 && mgroup != null && mgroup.GroupID == 2)
                                         {
                                             mrebate.ProfileMoney = DataConverter.CDouble(mrebate.Commision) * DataConverter.CDouble(mshop.RebateRate);
+                                            buser.UpdateRebatesBalance(muser.UserID, muser.RebatesBalance + mrebate.ProfileMoney);//佣金账户更新
                                         }
 
                                     }
@@ -249,6 +251,10 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
             {
                 this.Page.RegisterClientScriptBlock("script", "<script>alert('" + textxml + "')</script>");
             }
+            else
+            {
+                this.Page.RegisterClientScriptBlock("script", "<script>alert('查询失败!')</script>");
+            }
            
         }
     }
@@ -267,9 +273,11 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
 
         try
         {
-            WebResponse response = request.GetResponse();
-            StreamReader readers = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding("gb2312"));
-            return readers.ReadToEnd();
+            using (WebResponse response = request.GetResponse())
+            using (StreamReader readers = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding("gb2312")))
+            {
+                return readers.ReadToEnd();
+            }
         }
         catch
         {

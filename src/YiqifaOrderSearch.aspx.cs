@@ -41,7 +41,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
             return;
         
         }
-        string path = "http://o.yiqifa.com/servlet/queryCpsMultiRow?sid=" +sid+ "&username=" + username + "&privatekey=" + privateKey + "&ed=" + edT + "&st=" + sT + "&action_id=&order_no=&wid=&status=";
+        string path = "http://o.yiqifa.com/servlet/queryCpsMultiRow?sid=" +sid+ "&username=" + HttpUtility.UrlEncode(username) + "&privatekey=" + HttpUtility.UrlEncode(privateKey) + "&ed=" + edT + "&st=" + sT + "&action_id=&order_no=&wid=&status=";
         ReadContent(path);
      
      
@@ -143,6 +143,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
                                         if (DataConverter.CDouble(info_shopsite.RebateRate) > 0 && info_group != null && info_group.GroupID==2)
                                         {
                                             model.ProfileMoney =DataConverter.CDouble( model.Commision) * DataConverter.CDouble(info_shopsite.RebateRate);//平台抽成
+                                            buser.UpdateRebatesBalance(info_user.UserID, info_user.RebatesBalance + model.ProfileMoney);//更新会员表
                                         }                                       
                                     }
 
@@ -184,6 +185,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
                                     if (DataConverter.CDouble(info_shopsite.RebateRate)>0 && info_group!=null && info_group.GroupID==2)
                                     {
                                         model.ProfileMoney=DataConverter.CDouble( model.Commision) * DataConverter.CDouble(info_shopsite.RebateRate);//平台抽成
+                                        buser.UpdateRebatesBalance(info_user.UserID, info_user.RebatesBalance + model.ProfileMoney);
                                     }
                                     
                                 }
@@ -247,9 +249,11 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
         HttpWebRequest req = getHttpResponse(url);
         try
         {
-            WebResponse response = req.GetResponse();
-            StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding("gb2312"));
-            return sr.ReadToEnd();
+            using (WebResponse response = req.GetResponse())
+            using (StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding("gb2312")))
+            {
+                return sr.ReadToEnd();
+            }
         }
         catch
         {

@@ -91,6 +91,13 @@ namespace Site.Tests
             Assert.Equal("6102", Order(prefix + "1", "parentuser"));
             Assert.Equal("6103", Order(prefix + "2", "parentpuser"));
             Assert.Equal(1.8, (double)Order(prefix + "1", "parentprebate") + (double)Order(prefix + "2", "parentprebate"), 6);
+
+            // a member of group 2 at a shop with a rebate rate (0.3) is credited the profit stored with the orders
+            Db.Scalar("UPDATE users SET groupid = 2, rebatesbalance = 0 WHERE userid = 6101; UPDATE shopsite SET rebaterate = '0.3' WHERE name = 't6-shop';"
+                + " DELETE FROM rebate_order WHERE orderno = @p0; UPDATE rebate_order SET orderstate = 0 WHERE orderno = @p1", prefix + "1", prefix + "2");
+            Assert.Contains("alert('查询成功!')", await Search(page, "2030-02-02", "2030-02-03"));
+            Assert.Equal(9.0, Balance(6101, "rebatesbalance"), 6);
+            Assert.Equal(9.0, Convert.ToDouble(Db.Scalar("SELECT SUM(profilemoney) FROM rebate_order WHERE orderno LIKE @p0", prefix + "%")), 6);
         }
 
         [Theory]
