@@ -40,9 +40,12 @@ public partial class manage_Shop_profile_GrifCard_Shop_Edit : System.Web.UI.Page
                         txtNum.Text = model.Num.ToString();
                         txtProdata.Text = model.Period.ToString();
                         // Selecting a value that is not in the list throws, so Days must be 1 to
-                        // 30 and ShopId must be a listed shop.
+                        // 30; a shop no longer listed leaves the first shop selected.
                         ddday.SelectedValue = model.Days.ToString();
-                        ddshop.SelectedValue = model.ShopId.ToString();
+                        if (ddshop.Items.FindByValue(model.ShopId.ToString()) != null)
+                        {
+                            ddshop.SelectedValue = model.ShopId.ToString();
+                        }
                         txt_logos.Text = model.PicUrl.ToString();
                         txtRemark.Text = model.remark;
                     }

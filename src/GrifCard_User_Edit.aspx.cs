@@ -60,7 +60,7 @@ public partial class manage_Shop_profile_GrifCard_User_Edit : System.Web.UI.Page
                 {
                     model.confirmState = 1;
                     model.confirmData = System.DateTime.Now;
-                    if (model != null && model.id > 0)
+                    if (bgcuser.GetUpdate(model.id, 1, model.confirmData))
                     {
                         //查询出所需要扣除的积分或余额
                         M_GiftCard_shop models = bgcshop.GetSelect(model.ShopCardId);
@@ -70,9 +70,9 @@ public partial class manage_Shop_profile_GrifCard_User_Edit : System.Web.UI.Page
                             M_UserInfo modelu = buser.GetUserByUserID(model.UserId);
                             if (modelu != null && modelu.UserID > 0)
                             {
-                                // The user's points or rebate balance are written before the
-                                // request itself is saved, so a failed save leaves the deduction
-                                // in place while the request stays unconfirmed.
+                                // The user's points or rebate balance are written after the
+                                // request is confirmed, so a failed save of the remark cannot
+                                // leave it unconfirmed and charged again on the next save.
                                 if (model.CardType == 1)
                                 {
                                     modelu.UserExp = modelu.UserExp - models.Points;

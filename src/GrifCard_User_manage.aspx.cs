@@ -25,8 +25,8 @@ public partial class manage_Shop_profile_GrifCard_User_manage : System.Web.UI.Pa
     }
     /// <summary>
     /// Rebuilds the page from the full request list on every call; the page number comes from the
-    /// posted drop-down when present, else from the query string, and anything zero or below
-    /// becomes page 1.
+    /// posted drop-down when present, else from the query string (page 1 after a page-size
+    /// change), and anything zero or below becomes page 1.
     /// </summary>
     private void Bind()
     {
@@ -40,6 +40,11 @@ public partial class manage_Shop_profile_GrifCard_User_manage : System.Web.UI.Pa
         {
             nowpage1 = DataConverter.CLng(Request.QueryString["CurrentPage"]);
         }
+        if (ViewState["page"] != null)
+        {
+            nowpage1 = DataConverter.CLng(ViewState["page"]);
+            ViewState.Remove("page");
+        }
         CurrentPage = nowpage1;
         if (CurrentPage <= 0)
             CurrentPage = 1;
@@ -47,23 +52,29 @@ public partial class manage_Shop_profile_GrifCard_User_manage : System.Web.UI.Pa
         PagedDataSource objPds1 = new PagedDataSource();
         objPds1.DataSource = dt.DefaultView;
         objPds1.AllowPaging = true;
-        // The page size from a posted form overrides the one in the query string; a non-numeric
-        // value makes Convert.ToInt32 throw.
-        if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
+        // The page size from a posted form overrides the one in the query string; a value that
+        // is not a number above zero keeps the default.
+        if (DataConverter.CLng(Request.QueryString["txtPage"]) > 0)
         {
-            objPds1.PageSize = Convert.ToInt32(Request.QueryString["txtPage"]);
+            objPds1.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
         }
-        if (Request.Form["txtPage"] != null && Request.Form["txtPage"] != "")
+        if (DataConverter.CLng(Request.Form["txtPage"]) > 0)
         {
-            objPds1.PageSize = Convert.ToInt32(Request.Form["txtPage"]);
+            objPds1.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
         }
         objPds1.CurrentPageIndex = CurrentPage - 1;
         // When one page holds every row, the requested page is ignored and page 1 is shown, so a
-        // stale page number in the link cannot point past the data.
+        // stale page number in the link cannot point past the data; a page past the last one
+        // shows the last page.
         if (dt != null && objPds1.PageSize >= dt.Rows.Count)
         {
             objPds1.CurrentPageIndex = 0;
             CurrentPage = 1;
+        }
+        else if (CurrentPage > objPds1.PageCount)
+        {
+            CurrentPage = objPds1.PageCount;
+            objPds1.CurrentPageIndex = CurrentPage - 1;
         }
         repter.DataSource = objPds1;
         repter.DataBind();
@@ -219,9 +230,10 @@ public partial class manage_Shop_profile_GrifCard_User_manage : System.Web.UI.Pa
         //确认
         if (e.CommandName == "Confirm")
         {
-            // The request is marked confirmed before the charge; if the card or user lookup then
-            // fails, it stays confirmed with nothing deducted and no message shown.
-            bool flag = bgcuser.GetUpdate(DataConverter.CLng(e.CommandArgument), 1, System.DateTime.Now);
+            // A request already confirmed is refused, so it is charged once. The request is marked
+            // confirmed before the charge; if the card or user lookup then fails, it stays
+            // confirmed with nothing deducted and no message shown.
+            bool flag = bgcuser.GetSelect(DataConverter.CLng(e.CommandArgument)).confirmState == 0 && bgcuser.GetUpdate(DataConverter.CLng(e.CommandArgument), 1, System.DateTime.Now);
             if (flag)
             {
                 M_GiftCard_User model = bgcuser.GetSelect(DataConverter.CLng(e.CommandArgument));
@@ -331,7 +343,7 @@ public partial class manage_Shop_profile_GrifCard_User_manage : System.Web.UI.Pa
                     lblCardinfo.Text = models.Cardinfo;
                 }
                 // Shows at most the first 50 characters of the remark.
-                lblRemark.Text = model.Remark.Length > 50 ? model.Remark.Substring(0, 50) : model.Remark;
+                lblRemark.Text = HttpUtility.HtmlEncode(model.Remark.Length > 50 ? model.Remark.Substring(0, 50) : model.Remark);
                 lblConfirmData.Text = model.confirmData.ToShortDateString();
                 lblState.Text = model.State == 0 ? "未兑换" : "已兑换";
                 // A confirmed but unredeemed request cannot be deleted, matching the skip in the

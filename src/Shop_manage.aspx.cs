@@ -33,6 +33,11 @@ public partial class manage_Shop_profile_GrifCard_Shop_manage : System.Web.UI.Pa
         {
            currpage= EvreTix.Common.DataConverter.CLng(Request.QueryString["CurrentPage"]);
         }
+        if (ViewState["page"] != null)
+        {
+            currpage = EvreTix.Common.DataConverter.CLng(ViewState["page"]);
+            ViewState.Remove("page");
+        }
         _CurrentPage = currpage;
         if (_CurrentPage <= 0)
         {
@@ -50,13 +55,13 @@ public partial class manage_Shop_profile_GrifCard_Shop_manage : System.Web.UI.Pa
 
             ps.DataSource = dt.DefaultView;
             ps.AllowPaging = true;
-            if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
+            if (EvreTix.Common.DataConverter.CLng(Request.QueryString["txtPage"]) > 0)
             {
-                ps.PageSize = Convert.ToInt32(Request.QueryString["txtPage"]);
+                ps.PageSize = EvreTix.Common.DataConverter.CLng(Request.QueryString["txtPage"]);
             }
-            if (Request.Form["txtPage"] != null && Request.Form["txtPage"] != "")
+            if (EvreTix.Common.DataConverter.CLng(Request.Form["txtPage"]) > 0)
             {
-                ps.PageSize = Convert.ToInt32(Request.Form["txtPage"]);
+                ps.PageSize = EvreTix.Common.DataConverter.CLng(Request.Form["txtPage"]);
             }
 
             ps.CurrentPageIndex = _CurrentPage - 1;
@@ -65,6 +70,11 @@ public partial class manage_Shop_profile_GrifCard_Shop_manage : System.Web.UI.Pa
             {
                 ps.CurrentPageIndex = 0;
                 _CurrentPage = 1;
+            }
+            else if (_CurrentPage > ps.PageCount)
+            {
+                _CurrentPage = ps.PageCount;
+                ps.CurrentPageIndex = _CurrentPage - 1;
             }
 
 

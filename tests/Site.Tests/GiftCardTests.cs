@@ -74,6 +74,8 @@ namespace Site.Tests
 
             page = await site.Post(page, "target:DropDownList1", F("DropDownList1", "3"));
             Assert.Contains("<span id=\"Nowpage\">3</span>", page.Html);
+            page = await site.Get("GrifCard_Shop_manage.aspx?txtPage=1&CurrentPage=" + total + "0");
+            Assert.Contains("<span id=\"Nowpage\">" + total + "</span>", page.Html);
         }
 
         [Fact]
@@ -132,9 +134,13 @@ namespace Site.Tests
         public async Task UserList_ShowsRequestsAndSelectAllChecksThem()
         {
             string tag = Tag();
-            int req = Request(tag, Card(tag, DateTime.Now.AddDays(9)), 1);
+            int card = Card(tag, DateTime.Now.AddDays(9)), req = Request(tag, card, 1);
+            Request(Tag(), card, 2);
+            Request(Tag(), card, 2);
+            Db.Scalar("UPDATE giftcard_user SET remark = '价格<100元' WHERE id = @p0", req);
 
             WebPage page = await site.Get(UserList);
+            Assert.EndsWith(">价格&lt;100元", Ctl(page, req, "lblRemark"));
             Assert.EndsWith(">会员" + tag, Ctl(page, req, "lblUserid"));
             Assert.EndsWith(">用积分兑换", Ctl(page, req, "lblCardType"));
             Assert.EndsWith(">卡" + tag, Ctl(page, req, "lblCardinfo"));
@@ -144,6 +150,13 @@ namespace Site.Tests
             page = await site.Post(page, "target:CheckSelectAll", F("CheckSelectAll", "on"));
             Assert.Equal(Regex.Matches(page.Html, "\\$chkSel\"").Count, page.Fields.Keys.Count(k => k.EndsWith("$chkSel")));
             Assert.True(page.Fields.ContainsKey(Row(page, req) + "chkSel"));
+
+            // 页码超过末页时显示末页；在末页改大每页条数后回到第 1 页
+            object total = Db.Scalar("SELECT COUNT(*) FROM giftcard_user");
+            page = await site.Get("GrifCard_User_manage.aspx?txtPage=1&CurrentPage=" + total + "0");
+            Assert.Contains("<span id=\"Nowpage\">" + total + "</span>", page.Html);
+            page = await site.Post(page, "target:txtPage", F("txtPage", (Convert.ToInt32(total) - 1).ToString()));
+            Assert.Contains("<span id=\"Nowpage\">1</span>", page.Html);
         }
 
         [Theory]
@@ -154,9 +167,12 @@ namespace Site.Tests
             string tag = Tag();
             int req = Request(tag, Card(tag, DateTime.Now.AddDays(9)), cardType);
 
-            WebPage page = await site.Get(UserList);
-            page = await site.Post(page, "target:" + Row(page, req) + "btnAudit");
+            WebPage list = await site.Get(UserList);
+            WebPage page = await site.Post(list, "target:" + Row(list, req) + "btnAudit");
             Assert.Contains("alert('确认成功！')", page.Html);
+            Assert.Equal(member, Member(req));
+            // 同一表单再提交一次（如连点）不再扣除
+            Assert.Contains("alert('确认失败！')", (await site.Post(list, "target:" + Row(list, req) + "btnAudit")).Html);
             Assert.Equal(member, Member(req));
             Assert.Equal(1, Db.Scalar("SELECT confirmstate FROM giftcard_user WHERE id = @p0", req));
             Assert.Contains("title=\"已确认\"", Ctl(page, req, "btnAudit"));
