@@ -37,7 +37,7 @@ public partial class manage_Shop_profile_RedEnvlopEdit : System.Web.UI.Page
         }
     }
     /// <summary>
-    /// Saving always sets type to 0 and OrderState to 1, whatever they were before.
+    /// Saving keeps type and OrderState as they were; paying is marked on the list page.
     /// </summary>
     protected void EBtnSubmit_Click(object sender, EventArgs e)
     {
@@ -50,8 +50,6 @@ public partial class manage_Shop_profile_RedEnvlopEdit : System.Web.UI.Page
                 // so the saved fee may not be what was typed.
                 model.DeducFee =DataConverter.CDouble(txtFee.Text);
                 model.RedEnvelope = txtRedEnv.Text;
-                model.type = 0;
-                model.OrderState = 1;
                 model.Remark = txtRemark.Text;
                 bool flag = bredEnv.GetUpdate(model);
                 if (flag)

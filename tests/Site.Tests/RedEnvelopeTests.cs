@@ -121,7 +121,7 @@ namespace Site.Tests
         {
             int uid = Member(true);
             int honor = Db.Id("INSERT INTO honor (userid, honormoney) VALUES (@p0, 123.5) RETURNING id", uid);
-            int id = Db.Id("INSERT INTO red_envelope (userid, rebateid, redenvelope) VALUES (@p0, @p1, '120') RETURNING id", uid, honor);
+            int id = Db.Id("INSERT INTO red_envelope (userid, rebateid, redenvelope, adminid) VALUES (@p0, @p1, '120', 1) RETURNING id", uid, honor);
             var site = new WebSite();
             WebPage page = await site.Get("RedEnvlopEdit.aspx?id=" + id);
             Assert.Contains(">123.5</span>", page.Html);
@@ -129,7 +129,11 @@ namespace Site.Tests
             page = await site.Post(page, "EBtnSubmit", new Dictionary<string, string>
                 { { "txtFee", "3.5" }, { "txtRedEnv", "118" }, { "txtRemark", "已核对" } });
             Assert.Contains("alert('修改成功!');location.href='RedEnvlopManage.aspx'", page.Html);
-            Assert.Equal("3.5|118|已核对", Db.Scalar("SELECT deducfee || '|' || redenvelope || '|' || remark FROM red_envelope WHERE id = @p0", id));
+            Assert.Equal("3.5|118|已核对|0", Db.Scalar("SELECT deducfee || '|' || redenvelope || '|' || remark || '|' || orderstate FROM red_envelope WHERE id = @p0", id));
+            // 礼品卡红包修改后仍是礼品卡
+            int card = Envelope(uid, "礼品卡", type: 1);
+            await site.Post(await site.Get("RedEnvlopEdit.aspx?id=" + card), "EBtnSubmit");
+            Assert.Equal(1, Db.Id("SELECT type FROM red_envelope WHERE id = @p0", card));
         }
 
         [Fact]
