@@ -65,6 +65,11 @@ public partial class manage_Shop_profile_AccountManage : System.Web.UI.Page
         {
             page = DataConverter.CLng(Request.QueryString["CurrentPage"]);
         }
+        if (ViewState["page"] != null)
+        {
+            page = DataConverter.CLng(ViewState["page"]);
+            ViewState.Remove("page");
+        }
         CurrentPage = page;
         if (CurrentPage <= 0)
         {
@@ -87,19 +92,24 @@ public partial class manage_Shop_profile_AccountManage : System.Web.UI.Page
         PagedDataSource objPds1 = new PagedDataSource();//分页控件
         objPds1.DataSource = dt.DefaultView;
         objPds1.AllowPaging = true;
-        if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
+        if (DataConverter.CLng(Request.QueryString["txtPage"]) > 0)
         {
-            objPds1.PageSize = Convert.ToInt32(Request.QueryString["txtPage"]);
+            objPds1.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
         }
-        if (Request.Form["txtPage"] != null && Request.Form["txtPage"] != "")
+        if (DataConverter.CLng(Request.Form["txtPage"]) > 0)
         {
-            objPds1.PageSize = Convert.ToInt32(Request.Form["txtPage"]);
+            objPds1.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
         }
         objPds1.CurrentPageIndex = CurrentPage - 1;
         if (dt != null && objPds1.PageSize >= dt.Rows.Count)
         {
             objPds1.CurrentPageIndex = 0;
             CurrentPage = 1;
+        }
+        else if (CurrentPage > objPds1.PageCount)
+        {
+            CurrentPage = objPds1.PageCount;
+            objPds1.CurrentPageIndex = CurrentPage - 1;
         }
         repter.DataSource = objPds1;     //调用分页数据
         repter.DataBind();

@@ -72,6 +72,8 @@ namespace Site.Tests
             Assert.Contains("<span id=\"Nowpage\">2</span>", second.Html);
             Assert.Empty(Row(second, first));
             Assert.NotEmpty(Row(second, last));
+            WebPage past = await site.Get("AccountManage.aspx?txtPage=1&CurrentPage=9&bank=" + Uri.EscapeDataString(bank));
+            Assert.NotEmpty(Row(past, last));
         }
 
         [Fact]
