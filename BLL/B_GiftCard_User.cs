@@ -26,11 +26,11 @@ namespace EvreTix.BLL
         }
 
         /// <summary>
-        /// 设置确认状态和确认时间
+        /// 设置确认状态和确认时间；已是该状态时不改，返回 false（确认只扣一次）
         /// </summary>
         public bool GetUpdate(int id, int confirmState, DateTime confirmData)
         {
-            return SqlHelper.ExecuteNonQuery("UPDATE giftcard_user SET confirmstate = @confirmstate, confirmdata = @confirmdata WHERE id = @id",
+            return SqlHelper.ExecuteNonQuery("UPDATE giftcard_user SET confirmstate = @confirmstate, confirmdata = @confirmdata WHERE id = @id AND confirmstate <> @confirmstate",
                 SqlHelper.Param("@confirmstate", confirmState), SqlHelper.Param("@confirmdata", confirmData), SqlHelper.Param("@id", id)) > 0;
         }
 

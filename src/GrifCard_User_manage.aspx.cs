@@ -230,10 +230,10 @@ public partial class manage_Shop_profile_GrifCard_User_manage : System.Web.UI.Pa
         //确认
         if (e.CommandName == "Confirm")
         {
-            // A request already confirmed is refused, so it is charged once. The request is marked
-            // confirmed before the charge; if the card or user lookup then fails, it stays
+            // The update refuses a request already confirmed, so it is charged once. The request is
+            // marked confirmed before the charge; if the card or user lookup then fails, it stays
             // confirmed with nothing deducted and no message shown.
-            bool flag = bgcuser.GetSelect(DataConverter.CLng(e.CommandArgument)).confirmState == 0 && bgcuser.GetUpdate(DataConverter.CLng(e.CommandArgument), 1, System.DateTime.Now);
+            bool flag = bgcuser.GetUpdate(DataConverter.CLng(e.CommandArgument), 1, System.DateTime.Now);
             if (flag)
             {
                 M_GiftCard_User model = bgcuser.GetSelect(DataConverter.CLng(e.CommandArgument));
