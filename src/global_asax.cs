@@ -1,4 +1,4 @@
-// The application class that App_Web_2ooypixx.custom.0001.cs names; the site has no Global.asax of its own.
+// The application class that the ApplicationInstance properties of three pages' designer files name; the site has no Global.asax of its own.
 namespace ASP
 {
     public class global_asax : System.Web.HttpApplication { }
