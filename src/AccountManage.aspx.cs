@@ -215,21 +215,21 @@ public partial class manage_Shop_profile_AccountManage : System.Web.UI.Page
     protected void BtnDelete_Click(object sender, EventArgs e)
     {
         int id = 0;
-        bool resu = true;
+        bool flag = true;
         for (int i = 0; i <= repter.Items.Count - 1; i++)
         {
             CheckBox chk = (CheckBox)repter.Items[i].FindControl("chkSel");
             if (chk.Checked)
             {
                 id = DataConverter.CLng((repter.Items[i].FindControl("hfId") as HiddenField).Value);
-                bool resul = binfo.DeleteByGroupID(id);
-                if (!resul)
+                bool flag1 = binfo.DeleteByGroupID(id);
+                if (!flag1)
                 {
-                    resu = false;
+                    flag = false;
                 }
             }
         }
-        if (resu != true)
+        if (flag != true)
         {
             Response.Write("<script>alert('删除失败，请重新选择！')</script>");
             Bind();

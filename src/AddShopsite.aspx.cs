@@ -17,7 +17,7 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
     B_ShopsiteClass bshclass = new B_ShopsiteClass();
 
     B_Allianceinfo balli = new B_Allianceinfo();
-    B_URLRewriter Ull = new B_URLRewriter();
+    B_URLRewriter brewrite = new B_URLRewriter();
     B_Group bgroup = new B_Group();
 
     protected void Page_Load(object sender, EventArgs e)
@@ -108,8 +108,8 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
                 }
 
 
-                bool falg = bshop.GetUpdate(model);
-                if (falg)
+                bool flag = bshop.GetUpdate(model);
+                if (flag)
                 {
 
 
@@ -212,7 +212,7 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
         model.NodeID = 0;
         model.UrlGo = 0;
         // Rules are saved per shop, under the key name plus the shop id (the keys ShopsiteManage deletes).
-        Ull.InsertUpdate(model);
+        brewrite.InsertUpdate(model);
     }
 
     private void BindClass()
@@ -266,13 +266,13 @@ public partial class manage_Shop_profile_AddShopsite : System.Web.UI.Page
                 return;
             }
             M_ShopsiteClass model = new M_ShopsiteClass(0, txtClass.Text.Trim(),0);
-            int falg = bshclass.GetInsert(model);
-            if (falg > 0)
+            int flag = bshclass.GetInsert(model);
+            if (flag > 0)
             {
                 BindClass();
                 // Selects the new class by the id that the insert returned, which must already be
                 // in the rebound list.
-                ddClass.SelectedValue = falg.ToString();
+                ddClass.SelectedValue = flag.ToString();
                 txtClass.Visible = false;
             }
             else

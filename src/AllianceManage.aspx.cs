@@ -60,34 +60,34 @@ public partial class manage_Shop_profile_AllianceManage : System.Web.UI.Page
             c = 1;
         }
 
-        PagedDataSource object1 = new PagedDataSource();
-        object1.DataSource = dt.DefaultView;
+        PagedDataSource objpds = new PagedDataSource();
+        objpds.DataSource = dt.DefaultView;
   
         //您每到页需要显示的记录个数 
         if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
         {
-            object1.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
+            objpds.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
         }
         // A posted size overrides the query-string size, so a change typed into the box takes
         // effect.
         if (Request.Form["txtPage"] != null && Request.Form["txtPage"] != "")
         {
-            object1.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
+            objpds.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
 
         }
-        object1.AllowPaging = true;
-        object1.CurrentPageIndex = c - 1; // 显示的页码 （重要的地方） 
+        objpds.AllowPaging = true;
+        objpds.CurrentPageIndex = c - 1; // 显示的页码 （重要的地方） 
         if (dt != null)
         {
             // If every row fits on one page, the requested page is ignored and page 1 is shown.
-            if (object1.PageSize >= dt.Rows.Count)
+            if (objpds.PageSize >= dt.Rows.Count)
             {
-                object1.CurrentPageIndex = 0;
+                objpds.CurrentPageIndex = 0;
                 c = 1;
             }
 
         }
-        repter.DataSource = object1;
+        repter.DataSource = objpds;
         repter.DataBind();
        
         //**********页码算法开始***********  
@@ -99,7 +99,7 @@ public partial class manage_Shop_profile_AllianceManage : System.Web.UI.Page
         {
             Allnum.Text = "0";
         }
-        int pi = object1.PageCount;
+        int pi = objpds.PageCount;
 
         int pre = c - 1;
         int next = c + 1;
@@ -127,16 +127,16 @@ public partial class manage_Shop_profile_AllianceManage : System.Web.UI.Page
         }
 
 
-        this.txtPage.Text = object1.PageSize.ToString();
+        this.txtPage.Text = objpds.PageSize.ToString();
         // The filter values are URL-encoded so they survive being round-tripped in the paging
         // links.
         string qName = HttpUtility.UrlEncode(Request.QueryString["txtName"]);
         string qEndTime = HttpUtility.UrlEncode(Request.QueryString["txtEndTime"]);
         string qCreateTime = HttpUtility.UrlEncode(Request.QueryString["txtCreateTime"]);
-        this.Toppage.Text = "<a href=?txtPage=" + object1.PageSize + "&txtName=" + qName + "&txtEndTime=" + qEndTime + "&txtCreateTime=" + qCreateTime + "&Currentpage=0>首页</a>";
-        this.Nextpage.Text = "<a href=?txtPage=" + object1.PageSize + "&txtName=" + qName + "&txtEndTime=" + qEndTime + "&txtCreateTime=" + qCreateTime + "&Currentpage=" + pre.ToString() + ">上一页</a>";
-        this.Downpage.Text = "<a href=?txtPage=" + object1.PageSize + "&txtName=" + qName + "&txtEndTime=" + qEndTime + "&txtCreateTime=" + qCreateTime + "&Currentpage=" + next.ToString() + ">下一页</a>";
-        this.Endpage.Text = "<a href=?txtPage=" + object1.PageSize + "&txtName=" + qName + "&txtEndTime=" + qEndTime + "&txtCreateTime=" + qCreateTime + "&Currentpage=" + ci.ToString() + ">尾页</a>";
+        this.Toppage.Text = "<a href=?txtPage=" + objpds.PageSize + "&txtName=" + qName + "&txtEndTime=" + qEndTime + "&txtCreateTime=" + qCreateTime + "&Currentpage=0>首页</a>";
+        this.Nextpage.Text = "<a href=?txtPage=" + objpds.PageSize + "&txtName=" + qName + "&txtEndTime=" + qEndTime + "&txtCreateTime=" + qCreateTime + "&Currentpage=" + pre.ToString() + ">上一页</a>";
+        this.Downpage.Text = "<a href=?txtPage=" + objpds.PageSize + "&txtName=" + qName + "&txtEndTime=" + qEndTime + "&txtCreateTime=" + qCreateTime + "&Currentpage=" + next.ToString() + ">下一页</a>";
+        this.Endpage.Text = "<a href=?txtPage=" + objpds.PageSize + "&txtName=" + qName + "&txtEndTime=" + qEndTime + "&txtCreateTime=" + qCreateTime + "&Currentpage=" + ci.ToString() + ">尾页</a>";
          
         this.PageSize.Text = pi.ToString();
         this.Nowpage.Text = c.ToString();
@@ -193,7 +193,7 @@ public partial class manage_Shop_profile_AllianceManage : System.Web.UI.Page
     {
         int id = 0;
         
-        bool falg = true;
+        bool flag = true;
         // Every checked row is deleted even after a failure, and a single failure makes the whole
         // batch report failure.
         for (int i = 0; i <= (this.repter.Items.Count - 1); i++)
@@ -206,7 +206,7 @@ public partial class manage_Shop_profile_AllianceManage : System.Web.UI.Page
                 bool flag1 = this.balli.DeleteByGroupID(id);
                 if (!flag1)
                 {
-                    falg = false;
+                    flag = false;
                 }
             }
         }
@@ -214,7 +214,7 @@ public partial class manage_Shop_profile_AllianceManage : System.Web.UI.Page
     
         // The list is rebound only when every delete succeeded; after a partial failure, rows
         // deleted earlier remain on screen until the next load.
-        if (!falg)
+        if (!flag)
         {
             Response.Write("<script>alert('删除失败，请重新选择！')</script>");
         }
@@ -234,8 +234,8 @@ public partial class manage_Shop_profile_AllianceManage : System.Web.UI.Page
         if (e.CommandName == "Del")
         {
             // The command argument is converted to a number, so a non-numeric argument becomes 0.
-            bool falg = balli.DeleteByGroupID(DataConverter.CLng(e.CommandArgument));
-            if (falg)
+            bool flag = balli.DeleteByGroupID(DataConverter.CLng(e.CommandArgument));
+            if (flag)
             {
                 Response.Write("<script>alert('删除成功!')</script>");
                 Bind();

@@ -9,7 +9,7 @@ using System.Xml;
 
 public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Page
 {
-    B_RebateOrder breate = new B_RebateOrder();
+    B_RebateOrder brebate = new B_RebateOrder();
     B_User buser = new B_User();
     B_Group bgroup = new B_Group();
     B_Allianceinfo balli = new B_Allianceinfo();
@@ -102,7 +102,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
                 M_RebateOrder rebate = new M_RebateOrder();
                 XmlNode n = node.SelectSingleNode("order_code");
                 rebate.OrderNo = n.InnerText;
-                rebate = breate.GetSelByOrderID(rebate.OrderNo);
+                rebate = brebate.GetSelByOrderID(rebate.OrderNo);
                 rebate.UnionId = "领克特";
                 olderstate = rebate.OrderState;
                 rebate.OrderNo = n.InnerText;
@@ -190,7 +190,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
                         rebate.OrderFbackData = DateTime.Now;
 
                     }
-                    IsOK = breate.GetUpdate(rebate);
+                    IsOK = brebate.GetUpdate(rebate);
 
                 }
                 else
@@ -231,7 +231,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
                         }
                     }
                     rebate.OrderFbackData = DateTime.Now;
-                    int i = breate.GetInsert(rebate);
+                    int i = brebate.GetInsert(rebate);
                     if (i > 0)
                     {
                         IsOK = true;

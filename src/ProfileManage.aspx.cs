@@ -22,7 +22,7 @@ public partial class manage_Shop_profile_ProfileManage : System.Web.UI.Page
         if (!IsPostBack)
         {
             Bind(null);
-            GetUions();
+            GetUnions();
         }
 
     }
@@ -161,7 +161,7 @@ public partial class manage_Shop_profile_ProfileManage : System.Web.UI.Page
         }
         return "";
     }
-    private void GetUions()
+    private void GetUnions()
     {
         ddalli.Items.Clear();
         ddalli.Items.Add(new ListItem("--请选择--", "0"));

@@ -388,10 +388,10 @@ public partial class manage_Shop_profile_RedEnvlopManage : System.Web.UI.Page
     protected void btnClick_Click(object sender, EventArgs e)
     {   //判断时间
         int Userid = DataConverter.CLng(txtUserid.Text.Trim());
-        string RedCreateDta = txtData.Text.Trim();
-        string RedEndDta = txtEnddata.Text.Trim();
+        string RedCreateDate = txtData.Text.Trim();
+        string RedEndDate = txtEnddata.Text.Trim();
         //查询
-        DataTable dt1 = bredenv.GetSeleByCondi(Userid, RedCreateDta, RedEndDta);
+        DataTable dt1 = bredenv.GetSeleByCondi(Userid, RedCreateDate, RedEndDate);
         //ViewState  赋值
         this.ViewState["redenv"] = AddDatatable(dt1);
         Bind();

@@ -13,7 +13,7 @@ using EvreTix.Model;
 
 public partial class manage_Shop_profile_SiteBlogManage : System.Web.UI.Page
 {
-    B_SiteTextAdv bsitetest = new B_SiteTextAdv(); 
+    B_SiteTextAdv bsitetext = new B_SiteTextAdv(); 
     protected void Page_Load(object sender, EventArgs e)
     {
         B_Admin badmin = new B_Admin();
@@ -60,7 +60,7 @@ public partial class manage_Shop_profile_SiteBlogManage : System.Web.UI.Page
             j = 1;
         }
 
-        DataTable dt = bsitetest.GetSelectByType(2);
+        DataTable dt = bsitetext.GetSelectByType(2);
         System.Web.UI.WebControls.PagedDataSource pds=new PagedDataSource();
         pds.AllowPaging=true;
         pds.DataSource = dt.DefaultView;
@@ -134,8 +134,8 @@ public partial class manage_Shop_profile_SiteBlogManage : System.Web.UI.Page
         if (e.CommandName == "del")
         {
             int id = DataConverter.CLng(e.CommandArgument);
-            bool db= bsitetest.DeleteByGroupID(id);
-            if (db == true)
+            bool flag= bsitetext.DeleteByGroupID(id);
+            if (flag == true)
             {
                 ClientScript.RegisterClientScriptBlock(this.GetType(), "script", "<script>alert('删除成功!');</script>");
                 RepNodeBind();

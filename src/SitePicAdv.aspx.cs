@@ -119,7 +119,7 @@ public partial class manage_Shop_profile_SitePicAdv : System.Web.UI.Page
     /// <summary>
     /// 分离设置
     /// </summary>
-    private string[] SplitZetting(string setting)
+    private string[] SplitSetting(string setting)
     {
         Regex regex = new Regex(",");
         return regex.Split(setting);
@@ -130,7 +130,7 @@ public partial class manage_Shop_profile_SitePicAdv : System.Web.UI.Page
     private void InitSetting(string setting, int showType)
     {
 
-        string[] tempArr = SplitZetting(setting + ",,,,,");
+        string[] tempArr = SplitSetting(setting + ",,,,,");
         switch (showType)
         {
             case 1:

@@ -9,7 +9,7 @@ using System.Data;
 
 public partial class manage_Shop_profile_SiteTextAdvManage : System.Web.UI.Page
 {
-    B_SiteTextAdv bsitetest = new B_SiteTextAdv();
+    B_SiteTextAdv bsitetext = new B_SiteTextAdv();
     protected void Page_Load(object sender, EventArgs e)
     {
         B_Admin badmin = new B_Admin();
@@ -47,7 +47,7 @@ public partial class manage_Shop_profile_SiteTextAdvManage : System.Web.UI.Page
             pageIndex = 1;
         }
 
-        DataTable dt = bsitetest.GetSelectByType(1);
+        DataTable dt = bsitetext.GetSelectByType(1);
         PagedDataSource objpd = new PagedDataSource();
         objpd.AllowPaging = true;
         objpd.DataSource = dt.DefaultView;
@@ -136,8 +136,8 @@ public partial class manage_Shop_profile_SiteTextAdvManage : System.Web.UI.Page
         if (e.CommandName == "del")
         {
             int id = DataConverter.CLng(e.CommandArgument);
-            bool id2 = bsitetest.DeleteByGroupID(id);
-            if (id2)
+            bool flag = bsitetext.DeleteByGroupID(id);
+            if (flag)
             {
                 ClientScript.RegisterClientScriptBlock(this.GetType(),
                     "script", "<script>alert('删除成功!');</script>");

@@ -14,7 +14,7 @@ using System.Text;
 using EvreTix.Model;
 public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
 {
-    B_RebateOrder breate = new B_RebateOrder();    
+    B_RebateOrder brebate = new B_RebateOrder();    
     B_Group bgroup = new B_Group();
     B_User buser = new B_User();
     B_Allianceinfo balli = new B_Allianceinfo();
@@ -81,7 +81,7 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
                     {
                         M_RebateOrder mrebate = new M_RebateOrder();
                         mrebate.OrderNo = list.SelectSingleNode("orderid").InnerText;
-                        mrebate = breate.GetSelByOrderID(mrebate.OrderNo);
+                        mrebate = brebate.GetSelByOrderID(mrebate.OrderNo);
                         mrebate.UnionId = "唯一";
                         oldstate = mrebate.OrderState;
                         //判断是否存在重新
@@ -172,7 +172,7 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
                                 mrebate.OrderFbackData = System.DateTime.Now;  //处理时间
                             }
                             //3、更新原来的记录
-                            f = breate.GetUpdate(mrebate);
+                            f = brebate.GetUpdate(mrebate);
                         }
                         else
                         {
@@ -219,7 +219,7 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
                             }
                             mrebate.OrderFbackData = System.DateTime.Now; //处理时间
                             //如果数据库中不存在的情况就直接插入到数据库中
-                            int ret = breate.GetInsert(mrebate);
+                            int ret = brebate.GetInsert(mrebate);
                             if (ret > 0)
                             {
                                 f = true;
@@ -259,7 +259,7 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
         }
     }
 
-    public HttpWebRequest getHttpResponse(string url)
+    public HttpWebRequest getHttpRequest(string url)
     {
         string ALLINFO = url;
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ALLINFO);
@@ -269,7 +269,7 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
 
     public string getHttpContent(string url)
     {
-        HttpWebRequest request = getHttpResponse(url);
+        HttpWebRequest request = getHttpRequest(url);
 
         try
         {

@@ -14,7 +14,7 @@ using EvreTix.Common;
 
 public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
 {
-    B_RebateOrder breate = new B_RebateOrder();
+    B_RebateOrder brebate = new B_RebateOrder();
     B_Group bgroup = new B_Group();
     B_User buser = new B_User();
     B_Allianceinfo balli = new B_Allianceinfo();
@@ -76,7 +76,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
                     M_RebateOrder model = new M_RebateOrder();
                  
                     model.OrderNo = msg[5];
-                    model = breate.GetSelByOrderID(model.OrderNo);
+                    model = brebate.GetSelByOrderID(model.OrderNo);
                     model.UnionId="亿起发" ;
                     orderstate = model.OrderState ;
                     model.OrderNo = msg[5];
@@ -167,7 +167,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
                                 model.OrderFbackData = System.DateTime.Now;
                             }
                         }
-                        b = breate.GetUpdate(model);
+                        b = brebate.GetUpdate(model);
                     }
                     else
                     {
@@ -213,7 +213,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
                             }
                         }
                         model.OrderFbackData = System.DateTime.Now; 
-                        b = breate.GetInsert(model) > 0;
+                        b = brebate.GetInsert(model) > 0;
                     }
                 }
             }
@@ -235,7 +235,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
         }
     }
 
-    public HttpWebRequest getHttpResponse(string url)//得到Http请求方法
+    public HttpWebRequest getHttpRequest(string url)//得到Http请求方法
     {
         string urlsend = url;
         HttpWebRequest req = (HttpWebRequest)WebRequest.Create(urlsend);
@@ -246,7 +246,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
 
     public string getHttpContent(string url)
     {
-        HttpWebRequest req = getHttpResponse(url);
+        HttpWebRequest req = getHttpRequest(url);
         try
         {
             using (WebResponse response = req.GetResponse())

@@ -59,19 +59,19 @@ public partial class manage_Shop_profile_sitepicManage : System.Web.UI.Page
             c = 1;
         }
 
-        PagedDataSource object1 = new PagedDataSource();
-        object1.AllowPaging = true;
-        object1.DataSource = dt.DefaultView;
+        PagedDataSource objpds = new PagedDataSource();
+        objpds.AllowPaging = true;
+        objpds.DataSource = dt.DefaultView;
         //您每到页需要显示的记录个数 
         if (DataConverter.CLng(Request.QueryString["txtPage"]) > 0)
         {
-            object1.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
+            objpds.PageSize = DataConverter.CLng(Request.QueryString["txtPage"]);
         }
         // A posted page size is applied after the query-string one, so a size typed into the box
         // wins over the size carried in the paging links.
         if (DataConverter.CLng(Request.Form["txtPage"]) > 0)
         {
-            object1.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
+            objpds.PageSize = DataConverter.CLng(Request.Form["txtPage"]);
 
         }
 
@@ -79,21 +79,21 @@ public partial class manage_Shop_profile_sitepicManage : System.Web.UI.Page
         {
             // When every row fits on one page, the page is forced back to 1, e.g. 8 rows with size
             // 10 always shows page 1 whatever was requested.
-            if (object1.PageSize >= dt.Rows.Count)
+            if (objpds.PageSize >= dt.Rows.Count)
             {
-                object1.CurrentPageIndex = 0;
+                objpds.CurrentPageIndex = 0;
                 c = 1;
             }
-            else if (c > object1.PageCount)
+            else if (c > objpds.PageCount)
             {
-                c = object1.PageCount;
+                c = objpds.PageCount;
             }
 
         }
         // PagedDataSource takes a 0-based index, so page c maps to index c - 1.
-        object1.CurrentPageIndex = c - 1; // 显示的页码 （重要的地方） 
+        objpds.CurrentPageIndex = c - 1; // 显示的页码 （重要的地方） 
         Allnum.Text = dt.Rows.Count.ToString();
-        int pi = object1.PageCount;
+        int pi = objpds.PageCount;
 
         int pre = c - 1;
         int next = c + 1;
@@ -121,17 +121,17 @@ public partial class manage_Shop_profile_sitepicManage : System.Web.UI.Page
             Nextpage.Enabled = true;
         }
 
-        gvCard.DataSource = object1;
+        gvCard.DataSource = objpds;
         gvCard.DataBind();
  
         // The first-page link sends Currentpage=0, which the clamp above turns into page 1.
-        this.Toppage.Text = "<a href=?txtPage=" + object1.PageSize + "&Currentpage=0>首页</a>";
-        this.Nextpage.Text = "<a href=?txtPage=" + object1.PageSize + "&Currentpage=" + pre.ToString() + ">上一页</a>";
-        this.Downpage.Text = "<a href=?txtPage=" + object1.PageSize + "&Currentpage=" + next.ToString() + ">下一页</a>";
-        this.Endpage.Text = "<a href=?txtPage=" + object1.PageSize + "&Currentpage=" + ci.ToString() + ">尾页</a>";
+        this.Toppage.Text = "<a href=?txtPage=" + objpds.PageSize + "&Currentpage=0>首页</a>";
+        this.Nextpage.Text = "<a href=?txtPage=" + objpds.PageSize + "&Currentpage=" + pre.ToString() + ">上一页</a>";
+        this.Downpage.Text = "<a href=?txtPage=" + objpds.PageSize + "&Currentpage=" + next.ToString() + ">下一页</a>";
+        this.Endpage.Text = "<a href=?txtPage=" + objpds.PageSize + "&Currentpage=" + ci.ToString() + ">尾页</a>";
         this.PageSize.Text = pi.ToString();
         this.Nowpage.Text = c.ToString();
-        this.txtPage.Text = object1.PageSize.ToString();
+        this.txtPage.Text = objpds.PageSize.ToString();
         DropDownList1.Items.Clear();
         for (int i = 1; i <= pi; i++)
         {
@@ -194,8 +194,8 @@ public partial class manage_Shop_profile_sitepicManage : System.Web.UI.Page
         if (e.CommandName == "del")
         {
             int Id = DataConverter.CLng(e.CommandArgument);
-            bool falg = bsitepicadv.DeleteByGroupID(Id);
-            if (falg)
+            bool flag = bsitepicadv.DeleteByGroupID(Id);
+            if (flag)
             {
                 // The list is rebound only after a successful delete, so a failed delete leaves
                 // the grid as it was.
