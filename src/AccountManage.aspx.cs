@@ -116,7 +116,6 @@ public partial class manage_Shop_profile_AccountManage : System.Web.UI.Page
         //设置分页相关列，总记录数等
         Allnum.Text = dt.Rows.Count.ToString();
         int PageCount = objPds1.PageCount;
-        int CurrentPages = objPds1.CurrentPageIndex;
         int next = CurrentPage - 1;
         int down = CurrentPage + 1;
         int end = PageCount;

@@ -52,7 +52,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
     /// <returns></returns>
     private string GetDate(string date)
     {
-        string dateTime = DataConverter.CDate(date).GetDateTimeFormats('D')[1].ToString();
+        string dateTime = DataConverter.CDate(date).GetDateTimeFormats('D')[1];
         string[] dates = dateTime.Split('-');
         string newdate = "";
         if (dates != null && dates.Length > 0)

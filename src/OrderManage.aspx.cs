@@ -89,7 +89,6 @@ public partial class manage_Shop_profile_OrderManage : System.Web.UI.Page
 
         int pagecount = objPd.PageCount;
 
-        int cupage = objPd.CurrentPageIndex;
         int bpage = CurrentPage - 1;
         int npage = CurrentPage + 1;
         int spage = pagecount;

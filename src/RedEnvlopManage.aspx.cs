@@ -168,7 +168,7 @@ public partial class manage_Shop_profile_RedEnvlopManage : System.Web.UI.Page
                     M_Accountinfo mai = baccinfo.GetSelectByuserId(userid);
                     if (mai != null && mai.id > 0)
                     {
-                        dr["BankOfDeposit"] = mai.BankOfDeposit; ;
+                        dr["BankOfDeposit"] = mai.BankOfDeposit;
                         dr["Account"] = mai.Account;
                         dr["NameOfDeposit"] = mai.NameOfDeposit;
                         dr["Name"] = mai.Name;
@@ -304,7 +304,6 @@ public partial class manage_Shop_profile_RedEnvlopManage : System.Web.UI.Page
         //设置分页相关列，总记录数等
         Allnum.Text = dt.Rows.Count.ToString();
         int PageCount = objPds1.PageCount;
-        int CurrentPages = objPds1.CurrentPageIndex;
         int next = CurrentPage - 1;
         int down = CurrentPage + 1;
         int end = PageCount;

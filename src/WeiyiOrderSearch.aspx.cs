@@ -244,7 +244,7 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
                 this.Page.RegisterClientScriptBlock("script", "<script>alert('本段时间您暂无业绩')</script>");
             }
         }
-        catch (Exception c)
+        catch
         {
             string textxml = getHttpContent(path);
             if (textxml.IndexOf("[error]") > -1 && textxml.IndexOf("[/error]") > -1)
@@ -261,8 +261,7 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
 
     public HttpWebRequest getHttpRequest(string url)
     {
-        string ALLINFO = url;
-        HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ALLINFO);
+        HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
         request.Method = "GET";
         return request;
     }
@@ -288,6 +287,6 @@ public partial class manage_Shop_profile_WeiyiOrderSearch : System.Web.UI.Page
 
     private string GetDate(string date)
     {
-        return DataConverter.CDate(date).GetDateTimeFormats('D')[1].ToString();
+        return DataConverter.CDate(date).GetDateTimeFormats('D')[1];
     }
 }

@@ -50,7 +50,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
     }
     String GetDate(string date)
     {
-        return DataConverter.CDate(date).GetDateTimeFormats( 'D')[1].ToString();
+        return DataConverter.CDate(date).GetDateTimeFormats( 'D')[1];
     }
     private void ReadContent(string path)
     {
@@ -237,8 +237,7 @@ public partial class manage_Shop_profile_YiqifaOrderSearch : System.Web.UI.Page
 
     public HttpWebRequest getHttpRequest(string url)//得到Http请求方法
     {
-        string urlsend = url;
-        HttpWebRequest req = (HttpWebRequest)WebRequest.Create(urlsend);
+        HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
         req.Method = "GET";
         return req;
 
