@@ -30,7 +30,7 @@ public partial class manage_Shop_profile_CashBackOrderSearch : System.Web.UI.Pag
         string psw = StringHelper.MD5("linktech^" + txtpass.Text.Trim());
         string type = this.type.SelectedValue; //交易类型
         string syyyymmdd = GetDate(txtAtime.Text.Trim());  //开始时间
-        string eyyyymmdd = GetDate(txtEtime.Text.Trim()); ;//结束时间
+        string eyyyymmdd = GetDate(txtEtime.Text.Trim());//结束时间
         string affiliate_id = txtaffiliate_id.Text.Trim(); //推广id
         string urlpath;
         DateTime Adate = DataConverter.CDate(txtAtime.Text.Trim());
